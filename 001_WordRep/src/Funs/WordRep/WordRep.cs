@@ -1,0 +1,759 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Drawing.Wordprocessing;
+using DocumentFormat.OpenXml.Drawing.Pictures;
+using System.Web.Script.Serialization;
+using Picture = DocumentFormat.OpenXml.Drawing.Pictures.Picture;
+
+namespace Cylerel.Office.Extention.WordReplace
+{
+    public class WordRep
+    {
+        public static string DocRead(string Filepath, string jsonStr)
+        {
+            using (var document = WordprocessingDocument.Open(Filepath, true))
+            {
+                MainDocumentPart mainDocumentPart = document.MainDocumentPart;
+                var serializer = new JavaScriptSerializer();
+
+                //将repModel反序列化作为ModReplace对象进行替换
+                var repModel = serializer.Deserialize<ModReplace>(jsonStr);
+                //替换规则文档有效性验证
+                var msg = repModel.ConfirmJson();
+                if (msg.IsOk == false)
+                {
+                    return msg.Msg;
+                }
+                //插入图片
+                InsertImage(mainDocumentPart, repModel, document);
+
+                //替换文本
+                Replace(mainDocumentPart, repModel);
+
+                document.Close();
+            }
+
+            return "ok";
+        }
+
+        /// <summary>
+        /// 替换文本
+        /// </summary>
+        /// <param name="mainDocumentPart"></param>
+        /// <param name="repModel"></param>
+        static void Replace(MainDocumentPart mainDocumentPart, ModReplace repModel)
+        {
+            var doc = mainDocumentPart.Document;
+            if (doc != null)
+            {
+                foreach (OpenXmlElement element in doc.ChildElements)
+                {
+                    switch (element.LocalName)
+                    {
+                        case "body":
+                            foreach (OpenXmlElement item in element.ChildElements)
+                            {
+                                switch (item.LocalName)
+                                {
+                                    case "p":
+                                        ReplaceElement(item, repModel);
+                                        break;
+                                    case "tbl":
+                                        var rows = item.Descendants<TableRow>();
+                                        if (rows.Count() != 0)
+                                        {
+                                            foreach (TableRow trow in rows)
+                                            {
+                                                var cells = trow.Descendants<TableCell>();
+                                                if (cells.Count() != 0)
+                                                {
+                                                    foreach (TableCell cell in cells)
+                                                    {
+                                                        var paragraphs = cell.Descendants<Paragraph>();
+                                                        foreach (Paragraph paragraph in paragraphs)
+                                                        {
+                                                            ReplaceElement(paragraph, repModel);
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+                                        break;
+                                }
+                            }
+                            break;
+                    }
+                }
+            }
+
+            if (mainDocumentPart.FooterParts != null)
+            {
+                foreach (FooterPart footer in mainDocumentPart.FooterParts)
+                {
+                    foreach (OpenXmlElement element in footer.Footer.ChildElements)
+                    {
+                        switch (element.LocalName)
+                        {
+                            case "p":
+                                ReplaceElement(element, repModel);
+                                break;
+                            default:
+                                break;
+                        }
+                    }
+                }
+            }
+            if (mainDocumentPart.HeaderParts != null)
+            {
+                foreach (HeaderPart header in mainDocumentPart.HeaderParts)
+                {
+                    if (header.Header.InnerText.Contains(repModel.Text.StartSymbol))
+                    {
+                        foreach (OpenXmlElement element in header.Header.ChildElements)
+                        {
+                            switch (element.LocalName)
+                            {
+                                case "p":
+                                    ReplaceElement(element, repModel);
+                                    break;
+                                default:
+                                    break;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// 替换文本
+        /// </summary>
+        /// <param name="openXmlElement">一段文字</param>
+        /// <param name="text">被替换的文字</param>
+        static void ChangeText(OpenXmlElement openXmlElement, string text)
+        {
+            var en = openXmlElement.Elements<Text>().FirstOrDefault();
+            if (en != null)
+            {
+                en.Text = text;
+            }
+        }
+
+
+        /// <summary>
+        /// 替换单独的段落
+        /// </summary>
+        /// <param name="openXmlElement">段落</param>
+        /// <param name="repModel">替换文档</param>
+        static void ReplaceElement(OpenXmlElement openXmlElement, ModReplace repModel)
+        {
+            if (openXmlElement.InnerText.Contains(repModel.Text.StartSymbol))
+            {
+                var stenbool = false;
+                OpenXmlElement stoppeden = null;
+                foreach (OpenXmlElement element in openXmlElement)
+                {
+                    switch (element.LocalName)
+                    {
+                        case "r":
+                            if (stenbool)
+                            {
+                                if (stoppeden == element)
+                                {
+                                    stenbool = false;
+                                    stoppeden = null;
+                                }
+                                else
+                                {
+                                    continue;
+                                }
+                            }
+                            var i = ExISContain(element, repModel.Text.StartSymbol[0].ToString(),
+                                repModel.Text.StartSymbol[1].ToString());
+                            if (i > -1)//存@S这个根加
+                            {
+                                var endr = ExISEnd(element, repModel.Text.EndSymbol[0].ToString(),
+                                    repModel.Text.EndSymbol[1].ToString());
+                                if (endr.Element != null)
+                                {
+                                    if (endr.Element != element)
+                                    {
+                                        stenbool = true;
+                                        stoppeden = endr.Element;
+                                    }
+                                    var colummtext = GetTextAndClear(element, i, endr.Element, endr.Index);
+
+                                    var a = colummtext.IndexOf(repModel.Text.StartSymbol);
+                                    if (!string.IsNullOrEmpty(colummtext) &&
+                                        repModel.Text.Replace.ContainsKey(colummtext))
+                                    {
+                                        var texts = element.Elements<Text>().ToList();
+                                        if (texts.Count > 0)
+                                        {
+                                            texts.ForEach(m => m.Text = "");
+                                            texts.FirstOrDefault().Text = repModel.Text.Replace[colummtext];
+                                        }
+
+                                        GetTextAndClear(element, i, endr.Element, endr.Index, true);
+                                    }
+                                }
+                            }
+                            break;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// 获取并清除文本
+        /// </summary>
+        /// <param name="openXmlElement_0">开始位置r</param>
+        /// <param name="int_0">开始位置字符串位置</param>
+        /// <param name="openXmlElement_1">结束位置r</param>
+        /// <param name="int_1">结束位置字符串位置</param>
+        /// <param name="IsClear">是否清空</param>
+        /// <returns></returns>
+        static string GetTextAndClear(OpenXmlElement openXmlElement_0, int int_0,
+            OpenXmlElement openXmlElement_1, int int_1, bool IsClear = false)
+        {
+            var str = string.Empty;
+            var nullee = false;
+            var cleartext = string.Empty;
+
+            if (int_0 + 2 < openXmlElement_0.InnerText.Length)
+            {
+                if (IsClear)
+                {
+                    cleartext = openXmlElement_0.InnerText.Substring(0, int_0);
+                }
+                else
+                {
+                    str += openXmlElement_0.InnerText.Substring(int_0 + 2);
+
+                }
+            }
+            else if (openXmlElement_0.InnerText.Length == int_0 + 1)
+            {
+                nullee = true;
+            }
+
+            if (openXmlElement_0 == openXmlElement_1)
+            {
+                if (IsClear)
+                {
+                    var cleareT = string.Empty;
+                    if (openXmlElement_1.InnerText.Length - 1 > int_1)
+                    {
+                        cleareT = openXmlElement_1.InnerText.Substring(int_1 + 1);
+                    }
+                    ChangeText(openXmlElement_1, cleartext + cleareT);
+                }
+                else
+                {
+                    str += openXmlElement_1.InnerText.Substring(0, int_1 - 1);
+
+                    return str;
+                }
+            }
+            for (OpenXmlElement item = openXmlElement_0.NextSibling<Run>();
+                item != openXmlElement_1;
+                item = item.NextSibling<Run>())
+            {
+                if (IsClear)
+                {
+                    ChangeText(item, string.Empty);
+                }
+                else
+                {
+                    str += item.InnerText;
+                }
+            }
+            if (IsClear)
+            {
+                var clearen = string.Empty;
+
+                if (openXmlElement_1.InnerText.Length - 1 > int_1)
+                {
+                    clearen = openXmlElement_1.InnerText.Substring(int_1 + 1);
+                }
+
+                ChangeText(openXmlElement_1, clearen);
+            }
+            else
+            {
+                str += openXmlElement_1.InnerText.Substring(0, int_1 - 1);
+
+                if (nullee == true)
+                {
+                    str = str.Substring(1);
+                }
+            }
+
+            return str;
+        }
+
+        static int ExISContain(OpenXmlElement openXmlElement_0, string string_0,
+            string string_1, int int_0 = 0)
+        {
+            if (int_0 >= openXmlElement_0.InnerText.Length)
+            {
+                return -1;
+            }
+            if (openXmlElement_0.InnerText.Contains(string_0) == false)
+            {
+                return -1;
+            }
+            var a = openXmlElement_0.InnerText.IndexOf(string_0, int_0);
+
+            if (openXmlElement_0.InnerText.Length > a + 1)
+            {
+                if (openXmlElement_0.InnerText.ElementAt(a + 1).ToString() == string_1)
+                {
+                    return a;
+                }
+                else { return -1; }
+            }
+            var b = NextSibling(openXmlElement_0);
+            if (b == null)
+            {
+                return -1;
+            }
+            if (b.InnerText.StartsWith(string_1))
+            {
+                return a;
+            }
+
+            return -1;
+        }
+
+        static OpenXmlElement NextSibling(OpenXmlElement openXmlElement_0)
+        {
+            openXmlElement_0 = openXmlElement_0.NextSibling<Run>();
+            if (openXmlElement_0 == null)
+            {
+                return null;
+            }
+            if (string.IsNullOrEmpty(openXmlElement_0.InnerText))
+            {
+                return NextSibling(openXmlElement_0);
+            }
+            else
+            {
+                return openXmlElement_0;
+            }
+        }
+
+        /// <summary>
+        /// 判断有无结束标记及当前标记位置返回
+        /// </summary>
+        /// <param name="openXmlElement_0"></param>
+        /// <param name="string_0"></param>
+        /// <param name="string_1"></param>
+        /// <returns></returns>
+        static SymbolPosition ExISEnd(OpenXmlElement openXmlElement_0,
+            string string_0, string string_1)
+        {
+            var wcc = new SymbolPosition();
+            if (openXmlElement_0 == null)
+            {
+                return wcc;
+            }
+            if (openXmlElement_0.InnerText.Contains(string_0))
+            {
+                var a = openXmlElement_0.InnerText.IndexOf(string_0);
+
+                if (openXmlElement_0.InnerText.Length > a + 1)
+                {
+                    var ch = openXmlElement_0.InnerText.ElementAt(a + 1);
+                    if (ch.ToString() == string_1)
+                    {
+                        wcc.Element = openXmlElement_0;
+                        wcc.Index = a + 1;
+                        return wcc;
+                    }
+                    else
+                    {
+                        return ExISEnd(openXmlElement_0.NextSibling<Run>(), string_0, string_1);
+                    }
+                }
+                var b = NextSibling(openXmlElement_0);
+                if (b == null)
+                {
+                    return wcc;
+                }
+                if (b.InnerText.StartsWith(string_1))
+                {
+                    wcc.Element = b;
+                    wcc.Index = 0;
+                    return wcc;
+                }
+                else
+                {
+                    return ExISEnd(b.NextSibling<Run>(), string_0, string_1);
+                }
+            }
+            return ExISEnd(openXmlElement_0.NextSibling<Run>(), string_0, string_1);
+        }
+
+
+
+
+
+        /// <summary>
+        /// 插入图片
+        /// </summary>
+        /// <param name="mainDocumentPart"></param>
+        /// <param name="repModel"></param>
+        static void InsertImage(MainDocumentPart mainDocumentPart,
+            ModReplace repModel, WordprocessingDocument document)
+        {
+            //获取当前关系id
+            var rid = SelectRidInship(mainDocumentPart?.Parts);
+
+            var document_0 = mainDocumentPart?.Document;
+            var headPart = mainDocumentPart?.HeaderParts;
+            var footPart = mainDocumentPart?.FooterParts;
+            if (document_0 != null)
+            {
+                var allDrawing = document_0.Body?.Descendants<Drawing>();
+
+                DocuMethod(ChangeImg(allDrawing, repModel, rid, mainDocumentPart, document, "document.xml"), document_0);
+
+            }
+            if (headPart != null)
+            {
+                foreach (HeaderPart item in headPart)
+                {
+                    var addPath = System.Text.RegularExpressions.Regex.Replace(item.Uri?.OriginalString, "/word/", "");
+
+                    DocuMethod(ChangeImg(item.Header.Descendants<Drawing>(), repModel, rid, mainDocumentPart, document, addPath), headerPart_0: item.Header.HeaderPart, string_0: "headDoc");
+                }
+
+            }
+
+            if (footPart != null)
+            {
+                foreach (FooterPart item in footPart)
+                {
+                    var addPath = System.Text.RegularExpressions.Regex.Replace(item.Uri?.OriginalString, "/word/", "");
+
+                    DocuMethod(ChangeImg(item.Footer.Descendants<Drawing>(), repModel, rid, mainDocumentPart, document, addPath), string_0: "footDoc", footerPart_0: item);
+                }
+
+            }
+
+        }
+        static string ExISImgColumn(OpenXmlElement openXmlElement, ModReplace modReplace)
+        {
+            var sti = "";
+            if (openXmlElement != null)
+            {
+                foreach (OpenXmlElement item in openXmlElement.ChildElements)
+                {
+                    switch (item.LocalName)
+                    {
+                        case "r":
+                            foreach (OpenXmlElement element in item.ChildElements)
+                            {
+                                switch (element.LocalName)
+                                {
+                                    case "t":
+                                        var ts = element as Text;
+                                        var te = item?.NextSibling()?.InnerText;
+                                        sti += ts?.InnerText;
+                                        if (element.InnerText.Contains(modReplace.Text.EndSymbol) ||
+                                            (element.InnerText.Contains(modReplace.Text.End0) && te?.Contains(modReplace.Text.End1) == true))
+                                        {
+                                            return sti;
+                                        }
+                                        break;
+                                }
+                            }
+                            break;
+                    }
+                }
+            }
+            return sti;
+        }
+        public static int SelectRidInship(IEnumerable<IdPartPair> idParts)
+        {
+            var rid = 1;
+            foreach (IdPartPair item in idParts)
+            {
+                var ss = Convert.ToInt32(Regex.Replace(item.RelationshipId, "rId", ""));
+                if (ss >= rid)
+                {
+                    rid = ss;
+                }
+            }
+            //关系ID都为1，则从2（rId1被文档setting引用）开始，
+            //其他： rid最大值+1
+            return rid + 1;
+        }
+
+        public static string EnUrl(string image)
+        {
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(image));
+        }
+        public static List<Picture> GetPic(IEnumerable<Drawing> allDrawing, string image, List<Picture> findList)
+        {
+            foreach (Drawing drawing in allDrawing)
+            {
+                var allProNames = drawing.Descendants<DocProperties>();
+                var allPictures = drawing.Descendants<Picture>();
+                foreach (DocProperties docPro in allProNames)
+                {
+                    var title = docPro?.Title?.Value;
+                    if (title != null && title.Equals(image))
+                    {
+                        foreach (Picture pic in allPictures)
+                        {
+                            var embed = pic.BlipFill.Blip.Embed;
+                        }
+                        findList.Add(drawing.Descendants<Picture>().FirstOrDefault());
+                    }
+                }
+            }
+            return findList;
+        }
+        public static void addRid(List<Picture> findList, string rId)
+        {
+            foreach (Picture selModel in findList)
+
+            {
+                try
+                {
+                    var oldrid = selModel?.BlipFill?.Blip?.Embed;
+                    var ab = new OpenXmlAttribute();
+                    ab.Value = "embed=" + rId;
+                    if (oldrid == null)
+                    {
+                        selModel?.BlipFill?.Blip.SetAttribute(ab);
+                    }
+                    else
+                    {
+                        selModel.BlipFill.Blip.Embed.Value = rId;
+                    }
+                }
+                catch
+                {
+
+                }
+            }
+        }
+        public static string GetImg(IEnumerable<Drawing> allDrawing, string image)
+        {
+            foreach (Drawing drawing in allDrawing)
+            {
+                var allProNames = drawing.Descendants<DocProperties>();
+                var allPictures = drawing.Descendants<Picture>();
+                foreach (DocProperties docPro in allProNames)
+                {
+                    var title = docPro?.Title?.Value;
+                    var des = docPro?.Description?.Value;
+                    var name = docPro?.Name?.Value;
+
+                    if (title != null && title.Equals(image))
+                    {
+                        return "ow365" + EnUrl(image) + ".jpeg";
+                    }
+                    if (des != null && des.Equals(image))
+                    {
+                        return "ow365" + EnUrl(image) + ".jpeg";
+                    }
+                    if (name != null && name.Equals(image))
+                    {
+                        return "ow365" + EnUrl(image) + ".jpeg";
+                    }
+                }
+            }
+            return null;
+        }
+        public static string GetImage(Drawing desc, string image)
+        {
+            var allProNames = desc.Descendants<DocProperties>();
+            var allPictures = desc.Descendants<Picture>();
+            foreach (DocProperties docPro in allProNames)
+            {
+                var title = docPro?.Title?.Value;
+                var description = docPro?.Description?.Value;
+                var name = docPro?.Name?.Value;
+
+                if (title != null && title.Equals(image))
+                {
+                    return title;
+                }
+                if (description != null && description.Equals(image))
+                {
+                    return description;
+                }
+                if (name != null && name.Equals(image))
+                {
+                    return name;
+                }
+            }
+            return null;
+        }
+        public static List<Picture> GetPic2(IEnumerable<Drawing> allDrawing, string image, List<Picture> findList)
+        {
+            foreach (Drawing drawing in allDrawing)
+            {
+                var allProNames = drawing.Descendants<DocProperties>();
+
+                foreach (DocProperties docPro in allProNames)
+                {
+                    var description = docPro?.Description?.Value;
+                    if (description != null && description.Equals(image))
+                    {
+                        findList.Add(drawing.Descendants<Picture>().FirstOrDefault());
+                    }
+                }
+            }
+            return findList;
+        }
+
+        public static List<Picture> GetPicWps(IEnumerable<Drawing> allDrawing, string image, List<Picture> findList)
+        {
+            foreach (Drawing drawing in allDrawing)
+            {
+                var allProNames = drawing.Descendants<DocProperties>();
+
+                foreach (DocProperties docPro in allProNames)
+                {
+                    var name = docPro.Name.Value;
+                    if (name != null && name.Equals(image))
+                    {
+                        findList.Add(drawing.Descendants<Picture>().FirstOrDefault());
+                    }
+                }
+            }
+            return findList;
+        }
+
+        static Dictionary<string, string> ChangeImg(IEnumerable<Drawing> allDrawing,
+            ModReplace modReplace, int rid, MainDocumentPart mainDocumentPart,
+            WordprocessingDocument document, string path)
+        {
+            var getImgList = new List<Picture>();
+            var rIdDics = new Dictionary<string, string>();
+            foreach (string image in modReplace.Image.Replace.Keys)
+            {
+                rid += 1;
+                string rId = "rId" + rid;
+
+                var controlUrl = "ow365" + EnUrl(image) + ".jpeg";
+                //生成的图片规定名字 可以根据文字标签生成对应的
+                var partUri = new Uri("/word/media/" + Path.GetFileName(controlUrl), UriKind.Relative);
+
+                //取得图片的json值转换成二进制流
+                var bin = Funs.BaseTobytes(modReplace.Image.Replace[image]);
+                getImgList = GetPic(allDrawing, image, getImgList);
+                getImgList = GetPic2(allDrawing, image, getImgList);
+
+                getImgList = GetPicWps(allDrawing, image, getImgList);
+
+                System.IO.Packaging.PackagePart part = null;
+
+                var pe = document.Package.PartExists(partUri);
+                if (path.Equals("document.xml"))
+                {
+                    if (pe == true)
+                    {
+                        document.Package.DeletePart(partUri);
+                        document.Package.CreatePart(partUri, "Image/jpeg").GetStream().Write(bin, 0, bin.Length);
+                    }
+                    else
+                    {
+                        document.Package.CreatePart(partUri, "Image/jpeg").GetStream().Write(bin, 0, bin.Length);
+                    }
+                }
+
+
+                part = mainDocumentPart.OpenXmlPackage.Package.GetPart(new Uri("/word/" + path, UriKind.Relative));
+
+                if (GetImg(allDrawing, image) != null)
+                {
+                    try
+                    {
+                        part.CreateRelationship(new Uri("media/" + Path.GetFileName(GetImg(allDrawing, image)), UriKind.Relative), System.IO.Packaging.TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/image", rId);
+
+                    }
+                    catch
+                    {
+
+                    }
+                    rIdDics.Add(image, rId);
+                }
+            }
+
+            return rIdDics;
+        }
+
+        /// <summary>
+        /// 替换关系id
+        /// </summary>
+        /// <param name="changRid"></param>
+        /// <param name="document_0"></param>
+        static void DocuMethod(Dictionary<string, string> changRid, Document document_0 = null,
+            HeaderPart headerPart_0 = null, string string_0 = "doc", FooterPart footerPart_0 = null)
+        {
+            foreach (string imgage in changRid.Keys)
+            {
+                var image = imgage;
+
+                IEnumerable<Drawing> allDrawing = null;
+                if ("doc".Equals(string_0))
+                {
+                    allDrawing = document_0.Descendants<Drawing>();
+                }
+                else if ("headDoc".Equals(string_0))
+                {
+                    allDrawing = headerPart_0.Header.Descendants<Drawing>();
+                }
+                else if ("footDoc".Equals(string_0))
+                {
+                    allDrawing = footerPart_0.Footer.Descendants<Drawing>();
+                }
+                foreach (Drawing drawing in allDrawing)
+                {
+                    var getdesc = GetImage(drawing, image);
+                    if (image.Equals(getdesc))
+                    {
+                        var allPictures = drawing.Descendants<Picture>();
+                        if (allPictures != null)
+                        {
+                            foreach (Picture selModel in allPictures)
+                            {
+                                var oldrid = selModel?.BlipFill?.Blip?.Embed;
+                                var ab = new OpenXmlAttribute();
+                                ab.Value = "embed=" + changRid[imgage];
+                                if (oldrid == null)
+                                {
+                                    selModel?.BlipFill?.Blip.SetAttribute(ab);
+                                }
+                                else
+                                {
+                                    selModel.BlipFill.Blip.Embed.Value = changRid[imgage];
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        internal class SymbolPosition
+        {
+            internal OpenXmlElement Element { get; set; }
+
+            internal int Index { get; set; }
+        }
+    }
+}

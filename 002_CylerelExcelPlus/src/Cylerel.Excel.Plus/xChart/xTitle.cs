@@ -1,0 +1,427 @@
+using DocumentFormat.OpenXml.Drawing.Charts;
+using DocumentFormat.OpenXml.Packaging;
+using Cylerel.Excel.xColor;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Text;
+using System.Linq;
+
+namespace Cylerel.Excel.Plus.xChart
+{
+    public class xTitle
+    {
+        internal static void DrawChartTitle(DocumentFormat.OpenXml.OpenXmlElement chartElement, Bitmap bitmap, float x, float y, Graphics graphics, Brush brush, string titleText, ThemePart themePart)
+        {
+            int num = 0;
+            DocumentFormat.OpenXml.Drawing.Charts.Title title = chartElement.Elements<DocumentFormat.OpenXml.Drawing.Charts.Title>().FirstOrDefault<DocumentFormat.OpenXml.Drawing.Charts.Title>();
+            if (title == null)
+            {
+                return;
+            }
+            foreach (DocumentFormat.OpenXml.OpenXmlElement current in (title != null) ? title.ChildElements : null)
+            {
+                string localName = current.LocalName;
+                if (localName != null)
+                {
+                    if (localName == "tx")
+                    {
+                        num = 1;
+                        List<ExcelStyle.ModRun> listModRun_ = xTitle.ReadRichTextRuns((current as DocumentFormat.OpenXml.Drawing.Charts.ChartText).RichText, bitmap, x, y, graphics, brush, themePart);
+                        xTitle.DrawRuns(listModRun_, x, y, bitmap, graphics, brush);
+                    }
+                    else if (localName != "rich")
+                    {
+                        if (localName == "txPr")
+                        {
+                            if (num == 0)
+                            {
+                                ExcelStyle.ModRunProp modRunProp = xTitle.ReadDefaultRunProperties(current as DocumentFormat.OpenXml.Drawing.Charts.TextProperties, bitmap, x, y, graphics, brush);
+                                Font font = new Font("宋体", modRunProp.Size);
+                                graphics.DrawString((titleText == "" || titleText == null) ? "图表标题" : titleText, font, brush, new PointF(x, y));
+                            }
+                        }
+                    }
+                }
+            }
+            num = 0;
+        }
+        private static List<ExcelStyle.ModRun> ReadRichTextRuns(RichText richText, Bitmap bitmap, float x, float y, Graphics graphics, Brush brush, ThemePart themePart)
+        {
+            int drawColor4bt = 255;
+            int drawColor4bt2 = 0;
+            int drawColor4bt3 = 0;
+            int drawColor4bt4 = 0;
+            Color drawColor = Color.FromArgb(drawColor4bt, drawColor4bt2, drawColor4bt3, drawColor4bt4);
+            List<ExcelStyle.ModRun> result = new List<ExcelStyle.ModRun>();
+            ExcelStyle.ModBody modBody = new ExcelStyle.ModBody();
+            if (richText.BodyProperties != null)
+            {
+                DocumentFormat.OpenXml.Drawing.BodyProperties bodyProperties = richText.BodyProperties;
+                foreach (DocumentFormat.OpenXml.OpenXmlAttribute current in bodyProperties.GetAttributes())
+                {
+                    string localName = current.LocalName;
+                    switch (localName)
+                    {
+                        case "vertOverflow":
+                            modBody.VertOverflow = bodyProperties.VerticalOverflow;
+                            break;
+                        case "anchor":
+                            modBody.Anchor = bodyProperties.Anchor;
+                            break;
+                        case "rot":
+                            modBody.Rot = bodyProperties.Rotation;
+                            break;
+                        case "wrap":
+                            modBody.Wrap = bodyProperties.Wrap;
+                            break;
+                        case "spcFirstLastPara":
+                            modBody.SpcFirstLastPara = bodyProperties.ColumnSpacing;
+                            break;
+                        case "anchorCtr":
+                            modBody.AnchorCtr = bodyProperties.AnchorCenter;
+                            break;
+                        case "vert":
+                            modBody.Vert = bodyProperties.Vertical;
+                            break;
+                    }
+                }
+            }
+            foreach (DocumentFormat.OpenXml.OpenXmlElement current2 in richText.ChildElements)
+            {
+                if (current2.LocalName == "p")
+                {
+                    string allText_ = "";
+                    DocumentFormat.OpenXml.Drawing.Paragraph paragraph = current2 as DocumentFormat.OpenXml.Drawing.Paragraph;
+                    ExcelStyle.ModRunProp modRunProp = null;
+                    if (paragraph.ParagraphProperties != null)
+                    {
+                        foreach (DocumentFormat.OpenXml.OpenXmlElement current3 in paragraph.ChildElements)
+                        {
+                            if (current3.LocalName == "pPr")
+                            {
+                                foreach (DocumentFormat.OpenXml.OpenXmlElement current4 in current3.ChildElements)
+                                {
+                                    if (current4.LocalName == "defRPr")
+                                    {
+                                        modRunProp = new ExcelStyle.ModRunProp();
+                                        DocumentFormat.OpenXml.Drawing.DefaultRunProperties defRP = current4 as DocumentFormat.OpenXml.Drawing.DefaultRunProperties;
+                                        using (IEnumerator<DocumentFormat.OpenXml.OpenXmlAttribute> enumerator3 = current4.GetAttributes().GetEnumerator())
+                                        {
+                                            while (enumerator3.MoveNext())
+                                            {
+                                                DocumentFormat.OpenXml.OpenXmlAttribute current5 = enumerator3.Current;
+                                                string localName = current5.LocalName;
+                                                switch (localName)
+                                                {
+                                                    case "sz":
+                                                        modRunProp.Size = 124f * (float)defRP.FontSize / 10000f;
+                                                        break;
+                                                    case "i":
+                                                        modRunProp.Itali = (defRP.Italic != null && defRP.Italic);
+                                                        break;
+                                                    case "b":
+                                                        modRunProp.Bold = (defRP.Bold != null && defRP.Bold);
+                                                        break;
+                                                    case "u":
+                                                        modRunProp.Underlin = defRP.Underline;
+                                                        break;
+                                                    case "strike":
+                                                        modRunProp.Strike = defRP.Strike;
+                                                        break;
+                                                }
+                                            }
+                                        }
+                                        using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator3 = current4.ChildElements.GetEnumerator())
+                                        {
+                                            while (enumerator3.MoveNext())
+                                            {
+                                                DocumentFormat.OpenXml.OpenXmlElement current6 = enumerator3.Current;
+                                                string localName = current6.LocalName;
+                                                string value;
+                                                string str;
+                                                if (localName != null)
+                                                {
+                                                    if (localName == "solidFill")
+                                                    {
+                                                        DocumentFormat.OpenXml.Drawing.SolidFill solidFill = current6 as DocumentFormat.OpenXml.Drawing.SolidFill;
+                                                        xColorFromDraw xColorFromDraw = new xColorFromDraw();
+                                                        xColorFromDraw.SetColor(solidFill, themePart);
+                                                        drawColor = xColorFromDraw.DrawColor;
+                                                        modRunProp.SolidFil = drawColor;
+                                                        continue;
+                                                    }
+
+                                                    if (localName == "latin")
+                                                    {
+                                                        value = current6.GetAttribute("typeface", "").Value;
+                                                        str = ChartTextHelper.ResolveFontName(new ChartTextHelper.ThemeFontNames(), value);
+                                                        modRunProp.Latin = str;
+                                                        continue;
+                                                    }
+
+                                                    if (localName == "ea")
+                                                    {
+                                                        value = current6.GetAttribute("typeface", "").Value;
+                                                        str = ChartTextHelper.ResolveFontName(new ChartTextHelper.ThemeFontNames(), value);
+                                                        modRunProp.EastAsianFont = str;
+                                                    }
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    if (modRunProp == null)
+                    {
+                        modRunProp = new ExcelStyle.ModRunProp();
+                    }
+                    foreach (DocumentFormat.OpenXml.OpenXmlElement current7 in paragraph.ChildElements)
+                    {
+                        if (current7.LocalName == "r")
+                        {
+                            ExcelStyle.ModRunProp modRunProp2 = modRunProp.GetCopy();
+                            foreach (DocumentFormat.OpenXml.OpenXmlElement current8 in current7.ChildElements)
+                            {
+                                string localName = current8.LocalName;
+                                if (localName != null)
+                                {
+                                    if (localName == "rPr")
+                                    {
+                                        DocumentFormat.OpenXml.Drawing.RunProperties runProperties = current8 as DocumentFormat.OpenXml.Drawing.RunProperties;
+                                        using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator4 = current8.GetEnumerator())
+                                        {
+                                            while (enumerator4.MoveNext())
+                                            {
+                                                DocumentFormat.OpenXml.OpenXmlElement current8_ = enumerator4.Current;
+                                                string propName = current8_.LocalName;
+                                                string value;
+                                                string str;
+                                                if (propName != null)
+                                                {
+                                                    if (propName == "solidFill")
+                                                    {
+                                                        xColorFromDraw xColorFromDraw2 = new xColorFromDraw();
+                                                        xColorFromDraw2.SetColor(current8_, themePart);
+                                                        drawColor = xColorFromDraw2.DrawColor;
+                                                        modRunProp2.SolidFil = drawColor;
+                                                        continue;
+                                                    }
+
+                                                    if (propName == "latin")
+                                                    {
+                                                        value = current8_.GetAttribute("typeface", "").Value;
+                                                        str = ChartTextHelper.ResolveFontName(new ChartTextHelper.ThemeFontNames(), value);
+                                                        modRunProp2.Latin = str;
+                                                        continue;
+                                                    }
+
+                                                    if (propName == "ea")
+                                                    {
+                                                        value = current8_.GetAttribute("typeface", "").Value;
+                                                        str = ChartTextHelper.ResolveFontName(new ChartTextHelper.ThemeFontNames(), value);
+                                                        modRunProp2.EastAsianFont = str;
+                                                    }
+                                                }
+                                            }
+                                        }
+                                        using (IEnumerator<DocumentFormat.OpenXml.OpenXmlAttribute> enumerator4 = runProperties.GetAttributes().GetEnumerator())
+                                        {
+                                            while (enumerator4.MoveNext())
+                                            {
+                                                DocumentFormat.OpenXml.OpenXmlAttribute current8_ = enumerator4.Current;
+                                                string propName = current8_.LocalName;
+                                                switch (propName)
+                                                {
+                                                    case "sz":
+                                                        modRunProp2.Size = 124f * (float)runProperties.FontSize / 10000f;
+                                                        break;
+                                                    case "i":
+                                                        modRunProp2.Itali = (runProperties.Italic != null && runProperties.Italic);
+                                                        break;
+                                                    case "b":
+                                                        modRunProp2.Bold = (runProperties.Bold != null && runProperties.Bold);
+                                                        break;
+                                                    case "u":
+                                                        modRunProp2.Underlin = runProperties.Underline;
+                                                        break;
+                                                    case "strike":
+                                                        modRunProp2.Strike = runProperties.Strike;
+                                                        break;
+                                                }
+                                            }
+                                        }
+                                    }
+                                    else if (localName == "t")
+                                    {
+                                        allText_ = current8.InnerText;
+                                        ExcelStyle.ModRun modRun = new ExcelStyle.ModRun();
+                                        modRun.ModRunProps = modRunProp2;
+                                        modRun.AllText = allText_;
+                                        result.Add(modRun);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            return result;
+        }
+        private static ExcelStyle.ModRunProp ReadDefaultRunProperties(DocumentFormat.OpenXml.Drawing.Charts.TextProperties textProperties, Bitmap bitmap, float x, float y, Graphics graphics, Brush brush)
+        {
+            ExcelStyle.ModBody modBody = new ExcelStyle.ModBody();
+            if (textProperties.BodyProperties != null)
+            {
+                DocumentFormat.OpenXml.Drawing.BodyProperties bodyProperties = textProperties.BodyProperties;
+                foreach (DocumentFormat.OpenXml.OpenXmlAttribute current in bodyProperties.GetAttributes())
+                {
+                    string localName = current.LocalName;
+                    switch (localName)
+                    {
+                        case "vertOverflow":
+                            modBody.VertOverflow = bodyProperties.VerticalOverflow;
+                            break;
+                        case "anchor":
+                            modBody.Anchor = bodyProperties.Anchor;
+                            break;
+                        case "rot":
+                            modBody.Rot = bodyProperties.Rotation;
+                            break;
+                        case "wrap":
+                            modBody.Wrap = bodyProperties.Wrap;
+                            break;
+                        case "spcFirstLastPara":
+                            modBody.SpcFirstLastPara = bodyProperties.ColumnSpacing;
+                            break;
+                        case "anchorCtr":
+                            modBody.AnchorCtr = bodyProperties.AnchorCenter;
+                            break;
+                        case "vert":
+                            modBody.Vert = bodyProperties.Vertical;
+                            break;
+                    }
+                }
+            }
+            using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator = textProperties.ChildElements.GetEnumerator())
+            {
+                while (enumerator.MoveNext())
+                {
+                    DocumentFormat.OpenXml.OpenXmlElement current2 = enumerator.Current;
+                    if (current2.LocalName == "p")
+                    {
+                        DocumentFormat.OpenXml.Drawing.Paragraph paragraph = current2 as DocumentFormat.OpenXml.Drawing.Paragraph;
+                        ExcelStyle.ModRunProp modRunProp = null;
+                        if (paragraph.ParagraphProperties != null)
+                        {
+                            using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator2 = paragraph.ChildElements.GetEnumerator())
+                            {
+                                while (enumerator2.MoveNext())
+                                {
+                                    DocumentFormat.OpenXml.OpenXmlElement current = enumerator2.Current;
+                                    if (!(current.LocalName == "pPr"))
+                                    {
+                                        continue;
+                                    }
+                                    using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator3 = current.ChildElements.GetEnumerator())
+                                    {
+                                        while (enumerator3.MoveNext())
+                                        {
+                                            DocumentFormat.OpenXml.OpenXmlElement current3 = enumerator3.Current;
+                                            if (current3.LocalName == "defRPr")
+                                            {
+                                                modRunProp = new ExcelStyle.ModRunProp();
+                                                DocumentFormat.OpenXml.Drawing.DefaultRunProperties defaultRunProperties = current3 as DocumentFormat.OpenXml.Drawing.DefaultRunProperties;
+                                                using (IEnumerator<DocumentFormat.OpenXml.OpenXmlAttribute> enumerator5 = current3.GetAttributes().GetEnumerator())
+                                                {
+                                                    while (enumerator5.MoveNext())
+                                                    {
+                                                        DocumentFormat.OpenXml.OpenXmlAttribute current4 = enumerator5.Current;
+                                                        string localName = current4.LocalName;
+                                                        switch (localName)
+                                                        {
+                                                            case "sz":
+                                                                modRunProp.Size = (int)defaultRunProperties.FontSize / 100;
+                                                                break;
+                                                            case "i":
+                                                                modRunProp.Itali = (defaultRunProperties.Italic != null && defaultRunProperties.Italic);
+                                                                break;
+                                                            case "b":
+                                                                modRunProp.Bold = (defaultRunProperties.Bold != null && defaultRunProperties.Bold);
+                                                                break;
+                                                            case "u":
+                                                                modRunProp.Underlin = defaultRunProperties.Underline;
+                                                                break;
+                                                            case "strike":
+                                                                modRunProp.Strike = defaultRunProperties.Strike;
+                                                                break;
+                                                        }
+                                                    }
+                                                }
+                                                return modRunProp;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+        private static void DrawRuns(List<ExcelStyle.ModRun> listModRun, float x, float y, Bitmap bitmap, Graphics graphics, Brush brush)
+        {
+            graphics.SmoothingMode = SmoothingMode.HighQuality;
+            graphics.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
+            graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+            float max = listModRun.Max((ExcelStyle.ModRun m) => m.ModRunProps.Size);
+            float num = 0f;
+            foreach (ExcelStyle.ModRun current in listModRun)
+            {
+                string text = current.AllText;
+                StringFormat stringFormat = new StringFormat();
+                stringFormat.LineAlignment = StringAlignment.Far;
+                FontStyle fontStyle = FontStyle.Bold | FontStyle.Italic | FontStyle.Underline | FontStyle.Strikeout;
+                if (!current.ModRunProps.Bold)
+                {
+                    fontStyle &= ~FontStyle.Bold;
+                }
+                if (!current.ModRunProps.Itali)
+                {
+                    fontStyle &= ~FontStyle.Italic;
+                }
+                if ("noStrike".Equals(current.ModRunProps.Strike))
+                {
+                    fontStyle &= ~FontStyle.Strikeout;
+                }
+                if (!"sng".Equals(current.ModRunProps.Underlin))
+                {
+                    fontStyle &= ~FontStyle.Underline;
+                }
+                bool flag = text.Any((char m) => m > '\u0080');
+                string familyName = "宋体";
+                if (flag)
+                {
+                    familyName = current.ModRunProps.EastAsianFont;
+                }
+                else
+                {
+                    familyName = current.ModRunProps.Latin;
+                }
+                Font font = new Font(familyName, current.ModRunProps.Size, fontStyle);
+                SizeF sizeF = graphics.MeasureString(text, font);
+                float height = sizeF.Height - font.GetHeight();
+                using (SolidBrush solidBrush = new SolidBrush(current.ModRunProps.SolidFil))
+                {
+                    RectangleF rect = new RectangleF(x + num, y + height * 2f, sizeF.Width, max + 20f);
+                    graphics.DrawString((text == "" || text == null) ? "图表标题" : text, font, solidBrush, rect, stringFormat);
+                    num += sizeF.Width - 5f;
+                }
+            }
+        }
+    }
+}

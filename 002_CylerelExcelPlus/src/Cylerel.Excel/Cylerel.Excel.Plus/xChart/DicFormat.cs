@@ -1,0 +1,52 @@
+namespace Cylerel.Excel.Plus.xChart
+{
+    using Cylerel.Excel.xModel;
+    using System.Collections.Generic;
+    using System.Drawing;
+    using System.Linq;
+    using System.Runtime.CompilerServices;
+
+    public class DicFormat
+    {
+        public class DataLabelSettings
+        {
+            public int Idx { get; set; }
+
+            public bool IsShow { get; set; }
+
+            public bool IsDetele { get; set; }
+
+            public string LableVal { get; set; }
+
+            public bool IsShowPercent { get; set; }
+        }
+
+        public class ValueInfo
+        {
+            public ValueInfo()
+            {
+                this.ValueList = new List<double>();
+                this.TypeList = new Dictionary<int, Dictionary<string, Color>>();
+                this.ViewLable = this.ViewLable;
+            }
+
+            public Dictionary<int, Dictionary<int, DicFormat.DataLabelSettings>> ViewLable { get; set; }
+
+            public string Name { get; set; }
+
+            public string NameType { get; set; }
+
+            public List<double> ValueList { get; set; }
+
+            public DicFormat.DataLabelSettings DicChice { get; set; }
+
+            public Dictionary<int, Dictionary<string, Color>> TypeList { get; set; }
+
+            public double Value =>
+                this.ValueList.FirstOrDefault<double>();
+
+            public double GetValue(int index) => 
+                this.ValueList[index];
+        }
+    }
+}

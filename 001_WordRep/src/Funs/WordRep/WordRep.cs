@@ -194,14 +194,14 @@ namespace Cylerel.Office.Extention.WordReplace
                                     if (!string.IsNullOrEmpty(colummtext) &&
                                         repModel.Text.Replace.ContainsKey(colummtext))
                                     {
+                                        GetTextAndClear(element, i, endr.Element, endr.Index, true);
                                         var texts = element.Elements<Text>().ToList();
                                         if (texts.Count > 0)
                                         {
+                                            var keep = element.InnerText;
                                             texts.ForEach(m => m.Text = "");
-                                            texts.FirstOrDefault().Text = repModel.Text.Replace[colummtext];
+                                            texts.FirstOrDefault().Text = keep.Insert(i, repModel.Text.Replace[colummtext]);
                                         }
-
-                                        GetTextAndClear(element, i, endr.Element, endr.Index, true);
                                     }
                                 }
                             }
@@ -225,7 +225,7 @@ namespace Cylerel.Office.Extention.WordReplace
         {
             var str = string.Empty;
             var nullee = false;
-            var cleartext = string.Empty;
+            var cleartext = openXmlElement_0.InnerText.Substring(0, int_0);
 
             if (int_0 + 2 < openXmlElement_0.InnerText.Length)
             {
@@ -254,12 +254,11 @@ namespace Cylerel.Office.Extention.WordReplace
                         cleareT = openXmlElement_1.InnerText.Substring(int_1 + 1);
                     }
                     ChangeText(openXmlElement_1, cleartext + cleareT);
+                    return str;
                 }
                 else
                 {
-                    str += openXmlElement_1.InnerText.Substring(0, int_1 - 1);
-
-                    return str;
+                    return openXmlElement_1.InnerText.Substring(int_0 + 2, int_1 - int_0 - 3);
                 }
             }
             for (OpenXmlElement item = openXmlElement_0.NextSibling<Run>();
@@ -277,6 +276,7 @@ namespace Cylerel.Office.Extention.WordReplace
             }
             if (IsClear)
             {
+                ChangeText(openXmlElement_0, cleartext);
                 var clearen = string.Empty;
 
                 if (openXmlElement_1.InnerText.Length - 1 > int_1)

@@ -2,7 +2,7 @@ using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Drawing;
 using DocumentFormat.OpenXml.Drawing.Charts;
 using DocumentFormat.OpenXml.Packaging;
-using Cylerel.Excel.Plus.xChart.ExcelStyle;
+using static Cylerel.Excel.Plus.xChart.ExcelStyle;
 using Cylerel.Excel.xColor;
 using System;
 using System.Collections.Generic;

@@ -2,8 +2,9 @@ using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Drawing;
 using DocumentFormat.OpenXml.Drawing.Charts;
 using DocumentFormat.OpenXml.Packaging;
-using Cylerel.Excel.Plus.xChart.ExcelStyle;
+using static Cylerel.Excel.Plus.xChart.ExcelStyle;
 using System.Linq;
+using Chart = DocumentFormat.OpenXml.Drawing.Charts.Chart;
 
 internal class ChartTitleReader
 {

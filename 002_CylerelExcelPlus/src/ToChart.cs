@@ -1,5 +1,5 @@
 using DocumentFormat.OpenXml.Packaging;
-using Cylerel.Excel.Plus.xChart.ExcelStyle;
+using static Cylerel.Excel.Plus.xChart.ExcelStyle;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

@@ -1,7 +1,7 @@
 using Cylerel.Excel.Plus.xChart;
-using Cylerel.Excel.Plus.xChart.DicFormat;
-using Cylerel.Excel.Plus.xChart.ExcelStyle;
-using Func.Area;
+using static Cylerel.Excel.Plus.xChart.DicFormat;
+using static Cylerel.Excel.Plus.xChart.ExcelStyle;
+using static Cylerel.Excel.Plus.Func.Area;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using System;

@@ -836,6 +836,7 @@ namespace Cylerel.Excel.Plus.xChart
                         offsetY += colHeight + gapHeight;
                     }
                     valList.Reverse();
+                    BottomChart.GetBottomImg(ploatChile, bitmap, x, y, graphics, brush, dicAllData["cat"].Reverse().ToDictionary(m => m.Key, m => m.Value), width, colHeight, overHeight, gapHeight, pos, 0f, 0f, "row");
                     //绘制图例
                     BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault<Legend>(), bitmap, graphics, brush, themePart, pen, valColor, "");
                 }

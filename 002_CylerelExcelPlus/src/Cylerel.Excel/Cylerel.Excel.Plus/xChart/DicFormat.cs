@@ -1,6 +1,5 @@
 namespace Cylerel.Excel.Plus.xChart
 {
-    using Cylerel.Excel.xModel;
     using System.Collections.Generic;
     using System.Drawing;
     using System.Linq;

@@ -56,6 +56,9 @@ class Example
                     var bitmap = DrawChar.GetChartToImage(chartPart, size, themePart);
                     var graphics = System.Drawing.Graphics.FromImage(bitmap);
                     Console.WriteLine(DrawChar.saveImg("cache", "doc", outDir, "chart" + ++n + ".png", bitmap, graphics));
+                    string title = chartPart.ChartSpace.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Chart>().Title?.InnerText;
+                    if (!string.IsNullOrEmpty(title))
+                        new ToChart().DrawChart(title, chartPart); // title.png, under the application's base folder
                 }
             }
         }

@@ -37,9 +37,9 @@ namespace Cylerel.Excel.Plus
                 double rowOffsTo = Func.TransStr2Dou(to.RowOffset.InnerText);
                 double width = 0;
                 double height = 0;
-                for (int iCol = Convert.ToInt32(colIdFrom); iCol <= Convert.ToInt32(colIdTo); iCol++)
+                for (int iCol = Convert.ToInt32(colIdFrom); iCol < Convert.ToInt32(colIdTo); iCol++)
                 {
-                    width += maCols.GetColWidth(iCol - 1);
+                    width += maCols.GetColWidth(iCol);
                 }
                 var ow = Func.smethod_0(Convert.ToInt32(colOffsFrom));
                 var tw = Func.smethod_0(Convert.ToInt32(colOffsTo));

@@ -229,14 +229,9 @@ namespace Cylerel.Office.Extention.WordReplace
 
             if (int_0 + 2 < openXmlElement_0.InnerText.Length)
             {
-                if (IsClear)
-                {
-                    cleartext = openXmlElement_0.InnerText.Substring(0, int_0);
-                }
-                else
+                if (!IsClear)
                 {
                     str += openXmlElement_0.InnerText.Substring(int_0 + 2);
-
                 }
             }
             else if (openXmlElement_0.InnerText.Length == int_0 + 1)

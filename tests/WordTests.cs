@@ -46,6 +46,26 @@ public class WordTests
     }
 
     [Fact]
+    public void DocReadReplacesTagsSplitAtTheEndSymbolAndSeveralInOneRun()
+    {
+        string path = Path.GetTempFileName() + ".docx";
+        Docs.Word(path, main => new DocumentFormat.OpenXml.OpenXmlElement[]
+            {
+                Docs.Para("Dear {{name}", "}", " ok"),
+                Docs.Para("Dear ", "{{", "name}", "} ok"),
+                Docs.Para("Dear {", "{name}}", " ok"),
+                Docs.Para("{{name}} and {{city}}"),
+                Docs.Para("x {{zzz}} y {{name}}"),
+                Docs.Para("{{", "name", "}} and {{", "city", "}}")
+            },
+            header => new W.Paragraph[0], Docs.Para(""));
+
+        Assert.Equal("ok", WordRep.DocRead(path, Rules));
+
+        Assert.Equal(new[] { "Dear Alice ok", "Dear Alice ok", "Dear Alice ok", "Alice and Paris", "x {{zzz}} y Alice", "Alice and Paris", "" }, Texts(path));
+    }
+
+    [Fact]
     public void DocReadReturnsConfirmJsonMessageAndLeavesFileUnchanged()
     {
         string path = Path.GetTempFileName() + ".docx";

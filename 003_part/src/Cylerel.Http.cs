@@ -60,7 +60,7 @@ namespace Cylerel.Http
 			{
 				try
 				{
-					client.UploadDataAsync(uri, "POST", data);
+					client.UploadData(uri, "POST", data);
 				}
 				catch (WebException ex)
 				{

@@ -177,10 +177,11 @@ namespace Cylerel.Office.Extention.WordReplace
                             }
                             var i = ExISContain(element, repModel.Text.StartSymbol[0].ToString(),
                                 repModel.Text.StartSymbol[1].ToString());
-                            if (i > -1)//存@S这个根加
+                            while (i > -1)//存@S这个根加
                             {
+                                var nexti = -1;
                                 var endr = ExISEnd(element, repModel.Text.EndSymbol[0].ToString(),
-                                    repModel.Text.EndSymbol[1].ToString());
+                                    repModel.Text.EndSymbol[1].ToString(), i);
                                 if (endr.Element != null)
                                 {
                                     if (endr.Element != element)
@@ -188,6 +189,7 @@ namespace Cylerel.Office.Extention.WordReplace
                                         stenbool = true;
                                         stoppeden = endr.Element;
                                     }
+                                    else nexti = endr.Index + 1;
                                     var colummtext = GetTextAndClear(element, i, endr.Element, endr.Index);
 
                                     var a = colummtext.IndexOf(repModel.Text.StartSymbol);
@@ -202,8 +204,11 @@ namespace Cylerel.Office.Extention.WordReplace
                                             texts.ForEach(m => m.Text = "");
                                             texts.FirstOrDefault().Text = keep.Insert(i, repModel.Text.Replace[colummtext]);
                                         }
+                                        nexti = i + repModel.Text.Replace[colummtext].Length;
                                     }
                                 }
+                                i = nexti < 0 ? -1 : ExISContain(element, repModel.Text.StartSymbol[0].ToString(),
+                                    repModel.Text.StartSymbol[1].ToString(), nexti);
                             }
                             break;
                     }
@@ -283,7 +288,7 @@ namespace Cylerel.Office.Extention.WordReplace
             }
             else
             {
-                str += openXmlElement_1.InnerText.Substring(0, int_1 - 1);
+                str = int_1 == 0 ? str.Substring(0, str.Length - 1) : str + openXmlElement_1.InnerText.Substring(0, int_1 - 1);
 
                 if (nullee == true)
                 {
@@ -353,16 +358,16 @@ namespace Cylerel.Office.Extention.WordReplace
         /// <param name="string_1"></param>
         /// <returns></returns>
         static SymbolPosition ExISEnd(OpenXmlElement openXmlElement_0,
-            string string_0, string string_1)
+            string string_0, string string_1, int int_0 = 0)
         {
             var wcc = new SymbolPosition();
             if (openXmlElement_0 == null)
             {
                 return wcc;
             }
-            if (openXmlElement_0.InnerText.Contains(string_0))
+            if (openXmlElement_0.InnerText.IndexOf(string_0, int_0) > -1)
             {
-                var a = openXmlElement_0.InnerText.IndexOf(string_0);
+                var a = openXmlElement_0.InnerText.IndexOf(string_0, int_0);
 
                 if (openXmlElement_0.InnerText.Length > a + 1)
                 {

@@ -97,7 +97,8 @@ namespace Cylerel.Excel.Plus.xChart
                 switch (item.LocalName)
                 {
                     case "showVal":
-                        label.IsShow = val;
+                        //序列级(-1)由调用处以!IsShow判断显示
+                        label.IsShow = idx == -1 ? !val : val;
                         break;
                     case "delete":
                         label.IsDetele = val;

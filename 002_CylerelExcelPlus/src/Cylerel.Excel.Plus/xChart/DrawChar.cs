@@ -92,7 +92,7 @@ namespace Cylerel.Excel.Plus.xChart
                         tempChange = dicAllData[0];
                     if (dicAllData.ContainsKey(1))
                         tempChange = dicAllData[1];
-                    maxPoint = CommMethod.GetMaxPoint(GetMaxNow(tempChange));
+                    maxPoint = CommMethod.GetMaxPoint(maxPoint);
                     double drwNume = DrawChar.DrawLine(maxPoint ,CommMethod.GetStep(maxPoint));
                     var pos = new Func.Area.ChartPos(drawWidth * 0.4416f, drawHeight * 0.033f);
 
@@ -1073,10 +1073,10 @@ namespace Cylerel.Excel.Plus.xChart
             height = pos.Height;
             width = pos.Width;
             //刻度
-            double mm = Convert.ToDouble(GetMaxNow(dicAllData));
+            double mm = GetMaxStr(tempChange);
             double maxPoint = CommMethod.GetMaxPoint(mm);
             int drwNume = DrawLine(maxPoint, CommMethod.GetStep(maxPoint));
-            var scaleSpacing = height / (drwNume - 2);
+            var scaleSpacing = height / (drwNume - 1);
             var stepValue = CommMethod.GetStep(maxPoint);
             for (int i = 0; i < drwNume; i++)
             {
@@ -1107,8 +1107,8 @@ namespace Cylerel.Excel.Plus.xChart
                     {
                         var _val1 = Convert.ToDouble(valList[idy]) * height / maxPoint;
                         var _val2 = Convert.ToDouble(valList[idy + 1]) * height / maxPoint;
-                        System.Drawing.PointF point1 = new System.Drawing.PointF((float)(30 + x + idy * spacing), (float)(height - _val1 + y + 30));
-                        System.Drawing.PointF point2 = new System.Drawing.PointF((float)(30 + x + (idy + 1) * spacing), (float)(height - _val2 + y + 30));
+                        System.Drawing.PointF point1 = new System.Drawing.PointF((float)(30 + x + idy * spacing), 0.955f * drawHeight - (float)_val1);
+                        System.Drawing.PointF point2 = new System.Drawing.PointF((float)(30 + x + (idy + 1) * spacing), 0.955f * drawHeight - (float)_val2);
                         tempGP.AddLine(point1, point2);
                     }
                 }

@@ -87,11 +87,6 @@ namespace Cylerel.Excel.Plus.xChart
                     string layout = barChart.BarGrouping?.Val?.InnerText;
                     var dicAllData = GetData(openXmlElement2.ChildElements);
                     double maxPoint = DrawChar.GetMaxStr(dicAllData);
-                    Dictionary<string, Dictionary<int, object>> tempChange = null;
-                    if (dicAllData.ContainsKey(0))
-                        tempChange = dicAllData[0];
-                    if (dicAllData.ContainsKey(1))
-                        tempChange = dicAllData[1];
                     maxPoint = CommMethod.GetMaxPoint(maxPoint);
                     double drwNume = DrawChar.DrawLine(maxPoint ,CommMethod.GetStep(maxPoint));
                     var pos = new Func.Area.ChartPos(drawWidth * 0.4416f, drawHeight * 0.033f);

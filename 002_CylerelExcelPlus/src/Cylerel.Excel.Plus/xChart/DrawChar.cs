@@ -876,7 +876,7 @@ namespace Cylerel.Excel.Plus.xChart
                         serIndex = serIndex - 1;
                         serLen = dicNow["cat"].Values.Count;
                         ColHeightPer = height / (serLen * col + (serLen - 1) / 0.472222f + 2.1176481f + serLen * col * 0.294118f - serLen * 0.294118f);
-                        var dicDlbls = dicLabel[row];
+                        var dicDlbls = dicLabel[serIndex];
                         ColHeightSum = ColHeightPer / 0.472222f;
                         OverHeightPer = ColHeightSum / 2;
                         SpaceHeight = ColHeightPer * 0.294118f;
@@ -884,8 +884,8 @@ namespace Cylerel.Excel.Plus.xChart
                         {
                             if (valColor.ContainsKey(serIndex))
                             {
-                                if (valColor[serIndex].ContainsKey(j))
-                                    colorVal = valColor[serIndex][j];
+                                if (valColor[serIndex].ContainsKey(serLen - j - 1))
+                                    colorVal = valColor[serIndex][serLen - j - 1];
                                 else
                                 {
                                     try
@@ -922,10 +922,10 @@ namespace Cylerel.Excel.Plus.xChart
                                       ColHeightPer));
                                 if (dicDlbls.Count != 0)
                                 {
-                                    if ((dicDlbls.ContainsKey(j) ? dicDlbls[j].IsShow : (dicDlbls.ContainsKey(-1) ? !dicDlbls[-1].IsShow : true))
-                                      && (dicDlbls.ContainsKey(j) ? !dicDlbls[j].IsDetele : (dicDlbls.ContainsKey(-1) ? !dicDlbls[-1].IsDetele : true)))
+                                    if ((dicDlbls.ContainsKey(serLen - j - 1) ? dicDlbls[serLen - j - 1].IsShow : (dicDlbls.ContainsKey(-1) ? !dicDlbls[-1].IsShow : true))
+                                      && (dicDlbls.ContainsKey(serLen - j - 1) ? !dicDlbls[serLen - j - 1].IsDetele : (dicDlbls.ContainsKey(-1) ? !dicDlbls[-1].IsDetele : true)))
                                     {
-                                        if (dicDlbls.ContainsKey(j) ? dicDlbls[j].LableVal == "" || dicDlbls[j].LableVal == null : (dicDlbls.ContainsKey(-1) ? dicDlbls[-1].LableVal == "" : true))
+                                        if (dicDlbls.ContainsKey(serLen - j - 1) ? dicDlbls[serLen - j - 1].LableVal == "" || dicDlbls[serLen - j - 1].LableVal == null : (dicDlbls.ContainsKey(-1) ? dicDlbls[-1].LableVal == "" : true))
                                         {
                                             double valVal = Convert.ToDouble(valList2[serLen - j - 1]);
                                             if (valVal < 1)
@@ -935,7 +935,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                   x + (float)_val1, barY, 100f, 100f));
                                         }
                                         else
-                                            graphics.DrawString(dicDlbls.ContainsKey(j) ? dicDlbls[j].LableVal : dicDlbls[-1].LableVal, new System.Drawing.Font("宋体", 9f), brush,
+                                            graphics.DrawString(dicDlbls.ContainsKey(serLen - j - 1) ? dicDlbls[serLen - j - 1].LableVal : dicDlbls[-1].LableVal, new System.Drawing.Font("宋体", 9f), brush,
                                               new System.Drawing.RectangleF(
                                                    x + (float)_val1, barY, 100f, 100f));
                                     }

@@ -26,7 +26,14 @@ public class ChartRulesTests
         string file = AppDomain.CurrentDomain.BaseDirectory + "\\Excel\\img\\" + "title.png";
         File.Delete(file);
 
-        WithChart("Sales", (chartPart, theme) => Assert.Equal("", new ToChart().DrawChart("Sales", chartPart)));
+        WithChart("Sales", (chartPart, theme) =>
+        {
+            Assert.Equal("", new ToChart().DrawChart("Sales", chartPart));
+            var body = ChartTitleReader.ReadTitleBodyProperties(new ExcelStyle.ModBody(), chartPart);
+            Assert.Equal(("square", "ctr", "1"), (body.Wrap, body.Anchor, body.AnchorCtr));
+        });
+        var copy = new ExcelStyle.ModRunProp { Cap = 1, AnchorCtr = "1" }.GetCopy();
+        Assert.Equal((1, "1"), (copy.Cap, copy.AnchorCtr));
 
         using (var image = new Bitmap(file))
         {
@@ -55,7 +62,7 @@ public class ChartRulesTests
     public void ReadRunPropertiesReadsTheLegendAndItsEntries()
     {
         var legend = new C.Legend($@"<c:legend {Ns}><c:legendPos val=""b""/>
-<c:legendEntry><c:idx val=""1""/><c:txPr><a:bodyPr/><a:p><a:pPr><a:defRPr sz=""1000"" b=""1""><a:solidFill><a:srgbClr val=""FF0000""/></a:solidFill><a:latin typeface=""Arial""/></a:defRPr></a:pPr></a:p></c:txPr></c:legendEntry>
+<c:legendEntry><c:idx val=""1""/><c:txPr><a:bodyPr/><a:p><a:pPr><a:defRPr sz=""1000"" b=""1""><a:solidFill><a:srgbClr val=""FF0000""/></a:solidFill><a:latin typeface=""Arial""/><a:ea typeface=""+mj-ea""/></a:defRPr></a:pPr></a:p></c:txPr></c:legendEntry>
 <c:overlay val=""0""/>{Docs.TxPr(900)}</c:legend>");
 
         WithChart("t", (chartPart, theme) =>
@@ -67,11 +74,13 @@ public class ChartRulesTests
             Assert.Equal(12.4f, props[0].Size, 3);
             Assert.True(props[0].Bold);
             Assert.Equal("Arial", props[0].Latin);
+            Assert.Equal("等线 Light", props[0].EastAsianFont);
             Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), props[0].ColorStr.ToArgb());
             Assert.Equal(0, props[1].Idx);
             Assert.Equal(11.16f, props[1].Size, 3);
             Assert.False(props[1].Bold);
-            Assert.Equal("宋体", props[1].EastAsianFont);
+            Assert.Equal("Calibri", props[1].Latin);
+            Assert.Equal("等线", props[1].EastAsianFont);
             Assert.Equal(Color.FromArgb(0x59, 0x59, 0x59).ToArgb(), props[1].ColorStr.ToArgb());
         });
     }
@@ -84,19 +93,23 @@ public class ChartRulesTests
   <c:dPt><c:idx val=""2""/><c:spPr><a:solidFill><a:schemeClr val=""tx1""><a:lumMod val=""50000""/><a:lumOff val=""50000""/></a:schemeClr></a:solidFill></c:spPr></c:dPt>
   <c:dPt><c:idx val=""3""/><c:spPr><a:solidFill><a:sysClr val=""window"" lastClr=""FFFFFF""/></a:solidFill></c:spPr></c:dPt></c:ser>
 <c:ser><c:idx val=""4""/><c:spPr><a:ln><a:solidFill><a:srgbClr val=""00B050""><a:lumMod val=""75000""/></a:srgbClr></a:solidFill></a:ln></c:spPr></c:ser>
-<c:ser><c:idx val=""5""/><c:spPr><a:solidFill><a:schemeClr val=""bg2""/></a:solidFill></c:spPr></c:ser></c:barChart>");
+<c:ser><c:idx val=""5""/><c:spPr><a:solidFill><a:schemeClr val=""bg2""/></a:solidFill></c:spPr></c:ser>
+<c:ser><c:idx val=""6""/><c:spPr><a:solidFill><a:schemeClr val=""accent1""/></a:solidFill><a:ln><a:solidFill><a:srgbClr val=""FF0000""/></a:solidFill></a:ln></c:spPr></c:ser></c:barChart>");
 
         WithChart("t", (chartPart, theme) =>
         {
             foreach (var colors in new[] { ColorChart.ColorRender(bar.ChildElements, theme), ColorChart.CorRender(bar.ChildElements, theme) })
             {
-                Assert.Equal(new[] { 0, 4, 5 }, colors.Keys.ToArray());
+                Assert.Equal(new[] { 0, 4, 5, 6 }, colors.Keys.ToArray());
                 Assert.Equal("#ED7D31", ColorTranslator.ToHtml(colors[0][-1]));
                 Assert.Equal("#808080", ColorTranslator.ToHtml(colors[0][2]));
                 Assert.Equal(Color.White.ToArgb(), colors[0][3].ToArgb());
                 Assert.Equal("#00843C", ColorTranslator.ToHtml(colors[4][-1]));
                 Assert.Equal("#E7E6E6", ColorTranslator.ToHtml(colors[5][-1]));
             }
+            // a bar's fill, not its outline, is the series colour; a line takes its outline
+            Assert.Equal("#4472C4", ColorTranslator.ToHtml(ColorChart.ColorRender(bar.ChildElements, theme)[6][-1]));
+            Assert.Equal("#FF0000", ColorTranslator.ToHtml(ColorChart.CorRender(bar.ChildElements, theme)[6][-1]));
         });
     }
 

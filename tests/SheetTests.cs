@@ -87,6 +87,7 @@ public class SheetTests
 
         Assert.Equal(75, CommMethod.GetInterval(new List<double> { 86, 20, 10 }));
         Assert.Equal(0, CommMethod.GetInterval(new List<double> { 86, 88 }));
+        Assert.Equal(75, CommMethod.GetInterval(new List<double> { 86, 20 }));
 
         var comm = new CommMethod();
         Assert.True(comm.GetStartPoint(100, 50));

@@ -183,14 +183,14 @@ internal class ChartTextHelper
 															if (localName2 == "ea")
 															{
 																EastAsianFont eastAsianFont2 = childElement6 as EastAsianFont;
-																string typeface2 = ResolveFontName(new ThemeFontNames(), eastAsianFont2.Typeface.Value);
+																string typeface2 = ResolveFontName(ReadThemeFonts(themePart), eastAsianFont2.Typeface.Value);
 																modRunProp2.EastAsianFont = typeface2;
 															}
 														}
 														else
 														{
 															LatinFont latinFont2 = childElement6 as LatinFont;
-															string typeface2 = ResolveFontName(new ThemeFontNames(), latinFont2.Typeface.Value);
+															string typeface2 = ResolveFontName(ReadThemeFonts(themePart), latinFont2.Typeface.Value);
 															modRunProp2.Latin = typeface2;
 														}
 													}
@@ -277,14 +277,14 @@ internal class ChartTextHelper
 													if (localName4 == "ea")
 													{
 														EastAsianFont eastAsianFont = childElement10 as EastAsianFont;
-														string typeface = ResolveFontName(new ThemeFontNames(), eastAsianFont.Typeface.Value);
+														string typeface = ResolveFontName(ReadThemeFonts(themePart), eastAsianFont.Typeface.Value);
 														modRunProp.EastAsianFont = typeface;
 													}
 												}
 												else
 												{
 													LatinFont latinFont = childElement10 as LatinFont;
-													string typeface = ResolveFontName(new ThemeFontNames(), latinFont.Typeface.Value);
+													string typeface = ResolveFontName(ReadThemeFonts(themePart), latinFont.Typeface.Value);
 													modRunProp.Latin = typeface;
 												}
 											}

@@ -19,7 +19,7 @@ internal class ChartTitleReader
 				{
 					continue;
 				}
-				foreach (OpenXmlElement item2 in item)
+				foreach (OpenXmlElement item2 in item.Descendants())
 				{
 					if (item2.LocalName != "bodyPr")
 					{

@@ -254,7 +254,7 @@ namespace Cylerel.Excel.Plus
             //对数值进行排序
             listNume.Sort();
             //将最大值取整后分别与各个数字的取整值比较，若不相等则返回差值。
-            for (int i = listNume.Count - 1; i > 0; i--)
+            for (int i = listNume.Count - 1; i >= 0; i--)
             {
                 var max = GetMaxPoint(listNume[listNume.Count - 1]);
                 var current = GetMaxPoint(listNume[i]);

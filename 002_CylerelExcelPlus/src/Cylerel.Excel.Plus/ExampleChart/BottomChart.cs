@@ -409,7 +409,7 @@ namespace Cylerel.Excel.Plus.ExampleChart
                 }
                 font = new System.Drawing.Font(DrawfontName, moRu.Size, style, System.Drawing.GraphicsUnit.Pixel);
                 SizeF sizeF = graphics.MeasureString(text2, font, 0, strFormat);           
-                graphics.DrawString(text2, font, brush, new System.Drawing.RectangleF(pX-sizeF.Width-5, 50+catidx*45, sizeF.Width, moRu.Size + 40), strFormat);
+                graphics.DrawString(text2, font, brush, new System.Drawing.RectangleF(pX-sizeF.Width-5, pY+minX*(catidx+0.5f)-sizeF.Height/2, sizeF.Width, moRu.Size + 40), strFormat);
                 catidx++;
             }
         }

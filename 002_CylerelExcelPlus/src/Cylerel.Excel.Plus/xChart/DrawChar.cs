@@ -506,7 +506,7 @@ namespace Cylerel.Excel.Plus.xChart
                     foreach (var valInfo in valList)
                     {
                         int indy = 0;
-                        int colNum = 0;
+                        int colNum = valList.IndexOf(valInfo);
                         double sumValue = 0;
                         foreach (var val in valInfo.ValueList)
                         {
@@ -521,9 +521,8 @@ namespace Cylerel.Excel.Plus.xChart
                                 }
                                 if (dicColor.ContainsKey(colorIndex))
                                     colorVal = valColor[indy][colorIndex];
-                                else
+                                else if (valColor[indy].ContainsKey(-1))
                                     colorVal = valColor[indy][-1];
-                                maxPoint = maxPoint + 1;
                             }
                             using (System.Drawing.SolidBrush brushReact = new System.Drawing.SolidBrush(colorVal))
                             {
@@ -559,7 +558,6 @@ namespace Cylerel.Excel.Plus.xChart
                             }
                             sumValue += val2;
                             indy++;
-                            colNum++;
                         }
                         offsetX += colWidth + gapWidth;
                     }
@@ -616,7 +614,7 @@ namespace Cylerel.Excel.Plus.xChart
                             {
                                 if (valColor[row].ContainsKey(j))
                                     colorVal = valColor[row][j];
-                                else
+                                else if (valColor[row].ContainsKey(-1))
                                     colorVal = valColor[row][-1];
                             }
                             var valList2 = tempChange[row]["val"].Values.ToList<object>();
@@ -718,7 +716,7 @@ namespace Cylerel.Excel.Plus.xChart
                             {
                                 if (valColor[numDescribe].ContainsKey(j))
                                     colorVal = valColor[numDescribe][j];
-                                else
+                                else if (valColor[numDescribe].ContainsKey(-1))
                                     colorVal = valColor[numDescribe][-1];
                             }
                             var valList = tempChange[numDescribe]["val"].Values.ToList<object>();
@@ -815,9 +813,8 @@ namespace Cylerel.Excel.Plus.xChart
                                 }
                                 if (dicColor.ContainsKey(colorIndex))
                                     colorVal = valColor[indy][colorIndex];
-                                else
+                                else if (valColor[indy].ContainsKey(-1))
                                     colorVal = valColor[indy][-1];
-                                maxPoint = maxPoint + 1;
                             }
                             indy++;
                             using (var brushReact = new System.Drawing.SolidBrush(colorVal))
@@ -831,7 +828,7 @@ namespace Cylerel.Excel.Plus.xChart
                         offsetY += colHeight + gapHeight;
                     }
                     valList.Reverse();
-                    BottomChart.GetBottomImg(ploatChile, bitmap, x, y, graphics, brush, dicAllData["cat"].Reverse().ToDictionary(m => m.Key, m => m.Value), width, colHeight, overHeight, gapHeight, pos, 0f, 0f, "row");
+                    BottomChart.GetBottomImg(ploatChile, bitmap, x, y, graphics, brush, dicAllData["cat"].Reverse().ToDictionary(m => m.Key, m => m.Value), width, colHeight, overHeight, colHeight + gapHeight, pos, 0f, 0f, "row");
                     //绘制图例
                     BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault<Legend>(), bitmap, graphics, brush, themePart, pen, valColor, "");
                 }
@@ -930,7 +927,7 @@ namespace Cylerel.Excel.Plus.xChart
                                             double valVal = Convert.ToDouble(valList2[serLen - j - 1]);
                                             if (valVal < 1)
                                                 valVal = valVal * 100;
-                                            graphics.DrawString(valVal + "0%", new System.Drawing.Font("宋体", 9f), brush,
+                                            graphics.DrawString(valVal + "%", new System.Drawing.Font("宋体", 9f), brush,
                                               new System.Drawing.RectangleF(
                                                   x + (float)_val1, barY, 100f, 100f));
                                         }
@@ -1011,7 +1008,7 @@ namespace Cylerel.Excel.Plus.xChart
                 {
                     if (valColor[0].ContainsKey(index))
                         colorVal = valColor[0][index];
-                    else
+                    else if (valColor[0].ContainsKey(-1))
                         colorVal = valColor[0][-1];
                 }
 
@@ -1111,7 +1108,7 @@ namespace Cylerel.Excel.Plus.xChart
                 {
                     if (valColor[row].ContainsKey(row))
                         colorVal = valColor[row][row];
-                    else
+                    else if (valColor[row].ContainsKey(-1))
                         colorVal = valColor[row][-1];
                 }
                 System.Drawing.Pen newPen = new System.Drawing.Pen(colorVal, 3.6f);

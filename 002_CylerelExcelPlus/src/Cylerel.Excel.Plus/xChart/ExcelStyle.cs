@@ -138,9 +138,10 @@ namespace Cylerel.Excel.Plus.xChart
                 ModRunProp w = new ModRunProp();
                 w.AltLang = this.AltLang;
                 w.Anchor = this.Anchor;
+                w.AnchorCtr = this.AnchorCtr;
                 w.Baseline = this.Baseline;
                 w.Bold = this.Bold;
-                w.Wrap = this.Wrap;
+                w.Cap = this.Cap;
                 w.Itali = this.Itali;
                 w.Kern = this.Kern;
                 w.Rot = this.Rot;

@@ -27,6 +27,12 @@ namespace Cylerel.Excel.Plus.xChart
                 {
                     if (localName == "tx")
                     {
+                        //标题引用单元格时无富文本，取缓存的单元格文本，由txPr绘制
+                        if ((current as DocumentFormat.OpenXml.Drawing.Charts.ChartText).RichText == null)
+                        {
+                            titleText = (current as DocumentFormat.OpenXml.Drawing.Charts.ChartText).StringReference?.StringCache?.InnerText;
+                            continue;
+                        }
                         num = 1;
                         List<ExcelStyle.ModRun> listModRun_ = xTitle.ReadRichTextRuns((current as DocumentFormat.OpenXml.Drawing.Charts.ChartText).RichText, bitmap, x, y, graphics, brush, themePart);
                         xTitle.DrawRuns(listModRun_, x, y, bitmap, graphics, brush);
@@ -156,7 +162,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                     if (localName == "latin")
                                                     {
                                                         value = current6.GetAttribute("typeface", "").Value;
-                                                        str = ChartTextHelper.ResolveFontName(new ChartTextHelper.ThemeFontNames(), value);
+                                                        str = ChartTextHelper.ResolveFontName(ChartTextHelper.ReadThemeFonts(themePart), value);
                                                         modRunProp.Latin = str;
                                                         continue;
                                                     }
@@ -164,7 +170,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                     if (localName == "ea")
                                                     {
                                                         value = current6.GetAttribute("typeface", "").Value;
-                                                        str = ChartTextHelper.ResolveFontName(new ChartTextHelper.ThemeFontNames(), value);
+                                                        str = ChartTextHelper.ResolveFontName(ChartTextHelper.ReadThemeFonts(themePart), value);
                                                         modRunProp.EastAsianFont = str;
                                                     }
                                                 }
@@ -214,7 +220,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                     if (propName == "latin")
                                                     {
                                                         value = current8_.GetAttribute("typeface", "").Value;
-                                                        str = ChartTextHelper.ResolveFontName(new ChartTextHelper.ThemeFontNames(), value);
+                                                        str = ChartTextHelper.ResolveFontName(ChartTextHelper.ReadThemeFonts(themePart), value);
                                                         modRunProp2.Latin = str;
                                                         continue;
                                                     }
@@ -222,7 +228,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                     if (propName == "ea")
                                                     {
                                                         value = current8_.GetAttribute("typeface", "").Value;
-                                                        str = ChartTextHelper.ResolveFontName(new ChartTextHelper.ThemeFontNames(), value);
+                                                        str = ChartTextHelper.ResolveFontName(ChartTextHelper.ReadThemeFonts(themePart), value);
                                                         modRunProp2.EastAsianFont = str;
                                                     }
                                                 }

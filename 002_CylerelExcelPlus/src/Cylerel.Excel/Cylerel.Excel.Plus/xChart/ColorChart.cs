@@ -75,7 +75,7 @@ namespace Cylerel.Excel.Plus.xChart
                                     case "ln":
                                         foreach (OpenXmlElement element5 in element4.ChildElements)
                                         {
-                                            if (element5.LocalName == "solidFill")
+                                            if (element5.LocalName == "solidFill" && !dictionary2.ContainsKey(-1))
                                             {
                                                 SolidFill fill3 = element5 as SolidFill;
                                                 xColorFromDraw _draw3 = new xColorFromDraw();

@@ -26,7 +26,7 @@ namespace Cylerel.Excel.Plus.xChart
             {
                 this.ValueList = new List<double>();
                 this.TypeList = new Dictionary<int, Dictionary<string, Color>>();
-                this.ViewLable = this.ViewLable;
+                this.ViewLable = new Dictionary<int, Dictionary<int, DicFormat.DataLabelSettings>>();
             }
 
             public Dictionary<int, Dictionary<int, DicFormat.DataLabelSettings>> ViewLable { get; set; }

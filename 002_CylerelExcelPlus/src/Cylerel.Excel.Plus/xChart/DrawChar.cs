@@ -521,7 +521,7 @@ namespace Cylerel.Excel.Plus.xChart
                                 }
                                 if (dicColor.ContainsKey(colorIndex))
                                     colorVal = valColor[indy][colorIndex];
-                                else if (valColor[indy].ContainsKey(-1))
+                                else
                                     colorVal = valColor[indy][-1];
                             }
                             using (System.Drawing.SolidBrush brushReact = new System.Drawing.SolidBrush(colorVal))
@@ -614,7 +614,7 @@ namespace Cylerel.Excel.Plus.xChart
                             {
                                 if (valColor[row].ContainsKey(j))
                                     colorVal = valColor[row][j];
-                                else if (valColor[row].ContainsKey(-1))
+                                else
                                     colorVal = valColor[row][-1];
                             }
                             var valList2 = tempChange[row]["val"].Values.ToList<object>();
@@ -716,7 +716,7 @@ namespace Cylerel.Excel.Plus.xChart
                             {
                                 if (valColor[numDescribe].ContainsKey(j))
                                     colorVal = valColor[numDescribe][j];
-                                else if (valColor[numDescribe].ContainsKey(-1))
+                                else
                                     colorVal = valColor[numDescribe][-1];
                             }
                             var valList = tempChange[numDescribe]["val"].Values.ToList<object>();
@@ -813,7 +813,7 @@ namespace Cylerel.Excel.Plus.xChart
                                 }
                                 if (dicColor.ContainsKey(colorIndex))
                                     colorVal = valColor[indy][colorIndex];
-                                else if (valColor[indy].ContainsKey(-1))
+                                else
                                     colorVal = valColor[indy][-1];
                             }
                             indy++;
@@ -1008,7 +1008,7 @@ namespace Cylerel.Excel.Plus.xChart
                 {
                     if (valColor[0].ContainsKey(index))
                         colorVal = valColor[0][index];
-                    else if (valColor[0].ContainsKey(-1))
+                    else
                         colorVal = valColor[0][-1];
                 }
 
@@ -1108,7 +1108,7 @@ namespace Cylerel.Excel.Plus.xChart
                 {
                     if (valColor[row].ContainsKey(row))
                         colorVal = valColor[row][row];
-                    else if (valColor[row].ContainsKey(-1))
+                    else
                         colorVal = valColor[row][-1];
                 }
                 System.Drawing.Pen newPen = new System.Drawing.Pen(colorVal, 3.6f);

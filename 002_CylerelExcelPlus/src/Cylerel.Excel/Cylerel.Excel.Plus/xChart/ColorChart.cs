@@ -95,6 +95,10 @@ namespace Cylerel.Excel.Plus.xChart
                             num = Convert.ToInt32((element2 as DocumentFormat.OpenXml.Drawing.Charts.Index)?.Val?.Value);
                         }
                     }
+                    if (!dictionary2.ContainsKey(-1))
+                    {
+                        dictionary2[-1] = Color.FromArgb(0xff, 0x44, 0x72, 0xc4);
+                    }
                     dictionary.Add(num, dictionary2);
                 }
             }

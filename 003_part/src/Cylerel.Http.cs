@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Runtime.CompilerServices;
 using System.Threading;
 
 namespace Cylerel.Http
@@ -10,41 +9,17 @@ namespace Cylerel.Http
 	{
 		private class RetryWebClient : WebClient
 		{
-			private int maxRetries;
+			public int MaxRetries { get; set; }
 
-			private int retryCount;
-
-			[SpecialName]
-			public int GetMaxRetries()
-			{
-				return this.maxRetries;
-			}
-
-			[SpecialName]
-			public void SetMaxRetries(int value)
-			{
-				this.maxRetries = value;
-			}
-
-			[SpecialName]
-			public int GetRetryCount()
-			{
-				return this.retryCount;
-			}
-
-			[SpecialName]
-			public void SetRetryCount(int value)
-			{
-				this.retryCount = value;
-			}
+			public int RetryCount { get; set; }
 		}
 
 		public static void PostSyc(string toUrl, byte[] data, string logPath = "", string userAgent = "", string referer = "", int failRetry = 0, int retryed = 0)
 		{
 			Uri uri = new Uri(toUrl);
-			Post.RetryWebClient client = new Post.RetryWebClient();
-			client.SetMaxRetries(failRetry);
-			client.SetRetryCount(retryed);
+			RetryWebClient client = new RetryWebClient();
+			client.MaxRetries = failRetry;
+			client.RetryCount = retryed;
 			client.Proxy = null;
 			client.Headers.Add("Accept", "*/*");
 			client.Headers.Add("User-Agent", userAgent);
@@ -64,12 +39,10 @@ namespace Cylerel.Http
 				}
 				catch (WebException ex)
 				{
-					if (client.GetRetryCount() < client.GetMaxRetries())
+					if (client.RetryCount < client.MaxRetries)
 					{
-						Post.RetryWebClient retryClient = client;
-						int count = retryClient.GetRetryCount();
-						retryClient.SetRetryCount(count + 1);
-						Post.PostSyc(toUrl, data, logPath, userAgent, referer, failRetry, client.GetRetryCount());
+						client.RetryCount++;
+						Post.PostSyc(toUrl, data, logPath, userAgent, referer, failRetry, client.RetryCount);
 					}
 					else if (!string.IsNullOrEmpty(logPath))
 					{

@@ -156,19 +156,19 @@ namespace Cylerel.Office.Extention.WordReplace
         {
             if (openXmlElement.InnerText.Contains(repModel.Text.StartSymbol))
             {
-                var stenbool = false;
-                OpenXmlElement stoppeden = null;
+                var inTag = false;
+                OpenXmlElement tagEndRun = null;
                 foreach (OpenXmlElement element in openXmlElement)
                 {
                     switch (element.LocalName)
                     {
                         case "r":
-                            if (stenbool)
+                            if (inTag)
                             {
-                                if (stoppeden == element)
+                                if (tagEndRun == element)
                                 {
-                                    stenbool = false;
-                                    stoppeden = null;
+                                    inTag = false;
+                                    tagEndRun = null;
                                 }
                                 else
                                 {
@@ -186,15 +186,14 @@ namespace Cylerel.Office.Extention.WordReplace
                                 {
                                     if (endr.Element != element)
                                     {
-                                        stenbool = true;
-                                        stoppeden = endr.Element;
+                                        inTag = true;
+                                        tagEndRun = endr.Element;
                                     }
                                     else nexti = endr.Index + 1;
-                                    var colummtext = GetTextAndClear(element, i, endr.Element, endr.Index);
+                                    var tagText = GetTextAndClear(element, i, endr.Element, endr.Index);
 
-                                    var a = colummtext.IndexOf(repModel.Text.StartSymbol);
-                                    if (!string.IsNullOrEmpty(colummtext) &&
-                                        repModel.Text.Replace.ContainsKey(colummtext))
+                                    if (!string.IsNullOrEmpty(tagText) &&
+                                        repModel.Text.Replace.ContainsKey(tagText))
                                     {
                                         GetTextAndClear(element, i, endr.Element, endr.Index, true);
                                         var texts = element.Elements<Text>().ToList();
@@ -202,9 +201,9 @@ namespace Cylerel.Office.Extention.WordReplace
                                         {
                                             var keep = element.InnerText;
                                             texts.ForEach(m => m.Text = "");
-                                            texts.FirstOrDefault().Text = keep.Insert(i, repModel.Text.Replace[colummtext]);
+                                            texts.FirstOrDefault().Text = keep.Insert(i, repModel.Text.Replace[tagText]);
                                         }
-                                        nexti = i + repModel.Text.Replace[colummtext].Length;
+                                        nexti = i + repModel.Text.Replace[tagText].Length;
                                     }
                                 }
                                 i = nexti < 0 ? -1 : ExISContain(element, repModel.Text.StartSymbol[0].ToString(),
@@ -219,50 +218,50 @@ namespace Cylerel.Office.Extention.WordReplace
         /// <summary>
         /// 获取并清除文本
         /// </summary>
-        /// <param name="openXmlElement_0">开始位置r</param>
-        /// <param name="int_0">开始位置字符串位置</param>
-        /// <param name="openXmlElement_1">结束位置r</param>
-        /// <param name="int_1">结束位置字符串位置</param>
+        /// <param name="startRun">开始位置r</param>
+        /// <param name="startIndex">开始位置字符串位置</param>
+        /// <param name="endRun">结束位置r</param>
+        /// <param name="endIndex">结束位置字符串位置</param>
         /// <param name="IsClear">是否清空</param>
         /// <returns></returns>
-        static string GetTextAndClear(OpenXmlElement openXmlElement_0, int int_0,
-            OpenXmlElement openXmlElement_1, int int_1, bool IsClear = false)
+        static string GetTextAndClear(OpenXmlElement startRun, int startIndex,
+            OpenXmlElement endRun, int endIndex, bool IsClear = false)
         {
             var str = string.Empty;
-            var nullee = false;
-            var cleartext = openXmlElement_0.InnerText.Substring(0, int_0);
+            var symbolSplit = false;
+            var cleartext = startRun.InnerText.Substring(0, startIndex);
 
-            if (int_0 + 2 < openXmlElement_0.InnerText.Length)
+            if (startIndex + 2 < startRun.InnerText.Length)
             {
                 if (!IsClear)
                 {
-                    str += openXmlElement_0.InnerText.Substring(int_0 + 2);
+                    str += startRun.InnerText.Substring(startIndex + 2);
                 }
             }
-            else if (openXmlElement_0.InnerText.Length == int_0 + 1)
+            else if (startRun.InnerText.Length == startIndex + 1)
             {
-                nullee = true;
+                symbolSplit = true;
             }
 
-            if (openXmlElement_0 == openXmlElement_1)
+            if (startRun == endRun)
             {
                 if (IsClear)
                 {
                     var cleareT = string.Empty;
-                    if (openXmlElement_1.InnerText.Length - 1 > int_1)
+                    if (endRun.InnerText.Length - 1 > endIndex)
                     {
-                        cleareT = openXmlElement_1.InnerText.Substring(int_1 + 1);
+                        cleareT = endRun.InnerText.Substring(endIndex + 1);
                     }
-                    ChangeText(openXmlElement_1, cleartext + cleareT);
+                    ChangeText(endRun, cleartext + cleareT);
                     return str;
                 }
                 else
                 {
-                    return openXmlElement_1.InnerText.Substring(int_0 + 2, int_1 - int_0 - 3);
+                    return endRun.InnerText.Substring(startIndex + 2, endIndex - startIndex - 3);
                 }
             }
-            for (OpenXmlElement item = openXmlElement_0.NextSibling<Run>();
-                item != openXmlElement_1;
+            for (OpenXmlElement item = startRun.NextSibling<Run>();
+                item != endRun;
                 item = item.NextSibling<Run>())
             {
                 if (IsClear)
@@ -276,21 +275,21 @@ namespace Cylerel.Office.Extention.WordReplace
             }
             if (IsClear)
             {
-                ChangeText(openXmlElement_0, cleartext);
+                ChangeText(startRun, cleartext);
                 var clearen = string.Empty;
 
-                if (openXmlElement_1.InnerText.Length - 1 > int_1)
+                if (endRun.InnerText.Length - 1 > endIndex)
                 {
-                    clearen = openXmlElement_1.InnerText.Substring(int_1 + 1);
+                    clearen = endRun.InnerText.Substring(endIndex + 1);
                 }
 
-                ChangeText(openXmlElement_1, clearen);
+                ChangeText(endRun, clearen);
             }
             else
             {
-                str = int_1 == 0 ? str.Substring(0, str.Length - 1) : str + openXmlElement_1.InnerText.Substring(0, int_1 - 1);
+                str = endIndex == 0 ? str.Substring(0, str.Length - 1) : str + endRun.InnerText.Substring(0, endIndex - 1);
 
-                if (nullee == true)
+                if (symbolSplit == true)
                 {
                     str = str.Substring(1);
                 }
@@ -299,33 +298,33 @@ namespace Cylerel.Office.Extention.WordReplace
             return str;
         }
 
-        static int ExISContain(OpenXmlElement openXmlElement_0, string string_0,
-            string string_1, int int_0 = 0)
+        static int ExISContain(OpenXmlElement run, string firstChar,
+            string secondChar, int startIndex = 0)
         {
-            if (int_0 >= openXmlElement_0.InnerText.Length)
+            if (startIndex >= run.InnerText.Length)
             {
                 return -1;
             }
-            if (openXmlElement_0.InnerText.Contains(string_0) == false)
+            if (run.InnerText.Contains(firstChar) == false)
             {
                 return -1;
             }
-            var a = openXmlElement_0.InnerText.IndexOf(string_0, int_0);
+            var a = run.InnerText.IndexOf(firstChar, startIndex);
 
-            if (openXmlElement_0.InnerText.Length > a + 1)
+            if (run.InnerText.Length > a + 1)
             {
-                if (openXmlElement_0.InnerText.ElementAt(a + 1).ToString() == string_1)
+                if (run.InnerText.ElementAt(a + 1).ToString() == secondChar)
                 {
                     return a;
                 }
                 else { return -1; }
             }
-            var b = NextSibling(openXmlElement_0);
+            var b = NextSibling(run);
             if (b == null)
             {
                 return -1;
             }
-            if (b.InnerText.StartsWith(string_1))
+            if (b.InnerText.StartsWith(secondChar))
             {
                 return a;
             }
@@ -333,73 +332,73 @@ namespace Cylerel.Office.Extention.WordReplace
             return -1;
         }
 
-        static OpenXmlElement NextSibling(OpenXmlElement openXmlElement_0)
+        static OpenXmlElement NextSibling(OpenXmlElement run)
         {
-            openXmlElement_0 = openXmlElement_0.NextSibling<Run>();
-            if (openXmlElement_0 == null)
+            run = run.NextSibling<Run>();
+            if (run == null)
             {
                 return null;
             }
-            if (string.IsNullOrEmpty(openXmlElement_0.InnerText))
+            if (string.IsNullOrEmpty(run.InnerText))
             {
-                return NextSibling(openXmlElement_0);
+                return NextSibling(run);
             }
             else
             {
-                return openXmlElement_0;
+                return run;
             }
         }
 
         /// <summary>
         /// 判断有无结束标记及当前标记位置返回
         /// </summary>
-        /// <param name="openXmlElement_0"></param>
-        /// <param name="string_0"></param>
-        /// <param name="string_1"></param>
+        /// <param name="run"></param>
+        /// <param name="firstChar"></param>
+        /// <param name="secondChar"></param>
         /// <returns></returns>
-        static SymbolPosition ExISEnd(OpenXmlElement openXmlElement_0,
-            string string_0, string string_1, int int_0 = 0)
+        static SymbolPosition ExISEnd(OpenXmlElement run,
+            string firstChar, string secondChar, int startIndex = 0)
         {
-            var wcc = new SymbolPosition();
-            if (openXmlElement_0 == null)
+            var position = new SymbolPosition();
+            if (run == null)
             {
-                return wcc;
+                return position;
             }
-            if (openXmlElement_0.InnerText.IndexOf(string_0, int_0) > -1)
+            if (run.InnerText.IndexOf(firstChar, startIndex) > -1)
             {
-                var a = openXmlElement_0.InnerText.IndexOf(string_0, int_0);
+                var a = run.InnerText.IndexOf(firstChar, startIndex);
 
-                if (openXmlElement_0.InnerText.Length > a + 1)
+                if (run.InnerText.Length > a + 1)
                 {
-                    var ch = openXmlElement_0.InnerText.ElementAt(a + 1);
-                    if (ch.ToString() == string_1)
+                    var ch = run.InnerText.ElementAt(a + 1);
+                    if (ch.ToString() == secondChar)
                     {
-                        wcc.Element = openXmlElement_0;
-                        wcc.Index = a + 1;
-                        return wcc;
+                        position.Element = run;
+                        position.Index = a + 1;
+                        return position;
                     }
                     else
                     {
-                        return ExISEnd(openXmlElement_0.NextSibling<Run>(), string_0, string_1);
+                        return ExISEnd(run.NextSibling<Run>(), firstChar, secondChar);
                     }
                 }
-                var b = NextSibling(openXmlElement_0);
+                var b = NextSibling(run);
                 if (b == null)
                 {
-                    return wcc;
+                    return position;
                 }
-                if (b.InnerText.StartsWith(string_1))
+                if (b.InnerText.StartsWith(secondChar))
                 {
-                    wcc.Element = b;
-                    wcc.Index = 0;
-                    return wcc;
+                    position.Element = b;
+                    position.Index = 0;
+                    return position;
                 }
                 else
                 {
-                    return ExISEnd(b.NextSibling<Run>(), string_0, string_1);
+                    return ExISEnd(b.NextSibling<Run>(), firstChar, secondChar);
                 }
             }
-            return ExISEnd(openXmlElement_0.NextSibling<Run>(), string_0, string_1);
+            return ExISEnd(run.NextSibling<Run>(), firstChar, secondChar);
         }
 
 
@@ -417,23 +416,23 @@ namespace Cylerel.Office.Extention.WordReplace
             //获取当前关系id
             var rid = SelectRidInship(mainDocumentPart?.Parts);
 
-            var document_0 = mainDocumentPart?.Document;
+            var doc = mainDocumentPart?.Document;
             var headPart = mainDocumentPart?.HeaderParts;
             var footPart = mainDocumentPart?.FooterParts;
-            if (document_0 != null)
+            if (doc != null)
             {
-                var allDrawing = document_0.Body?.Descendants<Drawing>();
+                var allDrawing = doc.Body?.Descendants<Drawing>();
 
-                DocuMethod(ChangeImg(allDrawing, repModel, rid, mainDocumentPart, document, "document.xml"), document_0);
+                DocuMethod(ChangeImg(allDrawing, repModel, rid, mainDocumentPart, document, "document.xml"), doc);
 
             }
             if (headPart != null)
             {
                 foreach (HeaderPart item in headPart)
                 {
-                    var addPath = System.Text.RegularExpressions.Regex.Replace(item.Uri?.OriginalString, "/word/", "");
+                    var addPath = Regex.Replace(item.Uri?.OriginalString, "/word/", "");
 
-                    DocuMethod(ChangeImg(item.Header.Descendants<Drawing>(), repModel, rid, mainDocumentPart, document, addPath), headerPart_0: item.Header.HeaderPart, string_0: "headDoc");
+                    DocuMethod(ChangeImg(item.Header.Descendants<Drawing>(), repModel, rid, mainDocumentPart, document, addPath), headerPart: item.Header.HeaderPart, partType: "headDoc");
                 }
 
             }
@@ -442,9 +441,9 @@ namespace Cylerel.Office.Extention.WordReplace
             {
                 foreach (FooterPart item in footPart)
                 {
-                    var addPath = System.Text.RegularExpressions.Regex.Replace(item.Uri?.OriginalString, "/word/", "");
+                    var addPath = Regex.Replace(item.Uri?.OriginalString, "/word/", "");
 
-                    DocuMethod(ChangeImg(item.Footer.Descendants<Drawing>(), repModel, rid, mainDocumentPart, document, addPath), string_0: "footDoc", footerPart_0: item);
+                    DocuMethod(ChangeImg(item.Footer.Descendants<Drawing>(), repModel, rid, mainDocumentPart, document, addPath), partType: "footDoc", footerPart: item);
                 }
 
             }
@@ -553,7 +552,6 @@ namespace Cylerel.Office.Extention.WordReplace
             foreach (Drawing drawing in allDrawing)
             {
                 var allProNames = drawing.Descendants<DocProperties>();
-                var allPictures = drawing.Descendants<Picture>();
                 foreach (DocProperties docPro in allProNames)
                 {
                     var title = docPro?.Title?.Value;
@@ -579,7 +577,6 @@ namespace Cylerel.Office.Extention.WordReplace
         public static string GetImage(Drawing desc, string image)
         {
             var allProNames = desc.Descendants<DocProperties>();
-            var allPictures = desc.Descendants<Picture>();
             foreach (DocProperties docPro in allProNames)
             {
                 var title = docPro?.Title?.Value;
@@ -700,26 +697,24 @@ namespace Cylerel.Office.Extention.WordReplace
         /// 替换关系id
         /// </summary>
         /// <param name="changRid"></param>
-        /// <param name="document_0"></param>
-        static void DocuMethod(Dictionary<string, string> changRid, Document document_0 = null,
-            HeaderPart headerPart_0 = null, string string_0 = "doc", FooterPart footerPart_0 = null)
+        /// <param name="document"></param>
+        static void DocuMethod(Dictionary<string, string> changRid, Document document = null,
+            HeaderPart headerPart = null, string partType = "doc", FooterPart footerPart = null)
         {
-            foreach (string imgage in changRid.Keys)
+            foreach (string image in changRid.Keys)
             {
-                var image = imgage;
-
                 IEnumerable<Drawing> allDrawing = null;
-                if ("doc".Equals(string_0))
+                if ("doc".Equals(partType))
                 {
-                    allDrawing = document_0.Descendants<Drawing>();
+                    allDrawing = document.Descendants<Drawing>();
                 }
-                else if ("headDoc".Equals(string_0))
+                else if ("headDoc".Equals(partType))
                 {
-                    allDrawing = headerPart_0.Header.Descendants<Drawing>();
+                    allDrawing = headerPart.Header.Descendants<Drawing>();
                 }
-                else if ("footDoc".Equals(string_0))
+                else if ("footDoc".Equals(partType))
                 {
-                    allDrawing = footerPart_0.Footer.Descendants<Drawing>();
+                    allDrawing = footerPart.Footer.Descendants<Drawing>();
                 }
                 foreach (Drawing drawing in allDrawing)
                 {
@@ -733,14 +728,14 @@ namespace Cylerel.Office.Extention.WordReplace
                             {
                                 var oldrid = selModel?.BlipFill?.Blip?.Embed;
                                 var ab = new OpenXmlAttribute();
-                                ab.Value = "embed=" + changRid[imgage];
+                                ab.Value = "embed=" + changRid[image];
                                 if (oldrid == null)
                                 {
                                     selModel?.BlipFill?.Blip.SetAttribute(ab);
                                 }
                                 else
                                 {
-                                    selModel.BlipFill.Blip.Embed.Value = changRid[imgage];
+                                    selModel.BlipFill.Blip.Embed.Value = changRid[image];
                                 }
                             }
                         }

@@ -41,16 +41,16 @@ namespace Cylerel.Excel.Plus
                 {
                     width += maCols.GetColWidth(iCol);
                 }
-                var ow = Func.smethod_0(Convert.ToInt32(colOffsFrom));
-                var tw = Func.smethod_0(Convert.ToInt32(colOffsTo));
+                var ow = Func.EmuToPixel(Convert.ToInt32(colOffsFrom));
+                var tw = Func.EmuToPixel(Convert.ToInt32(colOffsTo));
                 width = width - ow + tw;
                 max.Width = (float)width;
                 for (int iRow = Convert.ToInt32(rowIdFrom); iRow < Convert.ToInt32(rowIdTo); iRow++)
                 {
                     height += GetLine.GetSpace(sheet);
                 }
-                var oh = Func.smethod_0(Convert.ToInt32(rowOffsFrom));
-                var th = Func.smethod_0(Convert.ToInt32(rowOffsTo));
+                var oh = Func.EmuToPixel(Convert.ToInt32(rowOffsFrom));
+                var th = Func.EmuToPixel(Convert.ToInt32(rowOffsTo));
                 height = height - oh + th;
                 max.Height = (float)height;
                 return max;

@@ -27,7 +27,7 @@ namespace Cylerel.Excel.Plus
         /// <summary>
         /// EMU偏移量转像素（9525 EMU一个像素）
         /// </summary>
-        public static double smethod_0(int emu)
+        public static double EmuToPixel(int emu)
         {
             return emu / 9525d;
         }

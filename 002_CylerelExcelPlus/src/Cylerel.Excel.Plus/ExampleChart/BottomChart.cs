@@ -253,10 +253,10 @@ namespace Cylerel.Excel.Plus.ExampleChart
             float num = xShuZhi / 2f + posX + margin;
             graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             int catidx = 0;
-            foreach (string text2 in dicCat.Values)
+            foreach (string catText in dicCat.Values)
             {
                 System.Drawing.Font DrawfontNum = new System.Drawing.Font("楷体", runProp.Size, fontStyle, System.Drawing.GraphicsUnit.Pixel);
-                SizeF sizeF = graphics.MeasureString(text2, DrawfontNum, 0, format);
+                SizeF sizeF = graphics.MeasureString(catText, DrawfontNum, 0, format);
                 if (catidx!=0)
                 {
                     if (typeNume-1==1)
@@ -269,7 +269,7 @@ namespace Cylerel.Excel.Plus.ExampleChart
                     }
                 }
                 
-                graphics.DrawString(text2, DrawfontNum, brush, new System.Drawing.RectangleF(num, posY + 6f, sizeF.Width, runProp.Size + 40), format);
+                graphics.DrawString(catText, DrawfontNum, brush, new System.Drawing.RectangleF(num, posY + 6f, sizeF.Width, runProp.Size + 40), format);
                 catidx++;
 
             }
@@ -356,18 +356,18 @@ namespace Cylerel.Excel.Plus.ExampleChart
                     StringFormat stringFormat0 = new StringFormat();
                     stringFormat0.LineAlignment = StringAlignment.Center;
                     Font Seriefont = new System.Drawing.Font(fontName, modRun.Size, styleFont);
-                    SizeF times = graphics.MeasureString(text, Seriefont);
+                    SizeF textSize = graphics.MeasureString(text, Seriefont);
                     Font typefont = new System.Drawing.Font(moRuEa == null ? modRun.EastAsianFont : moRuEa.EastAsianFont, moRuEa == null ? modRun.Size : moRuEa.Size, styleFont);
                     key0 = key0 == "" | key0==null ? "系列" + Func.ser[serIdx] : key0;
                     SizeF key = graphics.MeasureString(key0, typefont);
-                    float lijiksdgus = (float)key.Height * 0.5f;
-                    float lijika = times.Width;
-                    int lijikaa = (int)lijiksdgus + (int)lijika;
-                    using (SolidBrush dbbbrush = new SolidBrush(modRun.ColorStr))
+                    float markerSize = key.Height * 0.5f;
+                    float textWidth = textSize.Width;
+                    int entryWidth = (int)markerSize + (int)textWidth;
+                    using (SolidBrush textBrush = new SolidBrush(modRun.ColorStr))
                     {
                         graphics.FillRectangle(new SolidBrush(type == "pieChart" ? dictColors : keyValuePairsSer.Values.FirstOrDefault()), new System.Drawing.Rectangle((int)(legendDefault.PosX + 0.06f * legendDefault.Width) + xText, (int)(legendDefault.PosY + legendDefault.Height / 2f) - (int)(key.Height * 0.5f / 2f), (int)(key.Height * 0.5f), (int)(key.Height * 0.5f)));
-                        xText = xText + lijikaa + 6;
-                        graphics.DrawString(text, Seriefont, dbbbrush, new RectangleF(legendDefault.PosX + 0.06f * legendDefault.Width + 10 + xtext, legendDefault.PosY, legendDefault.Width, legendDefault.Height), stringFormat0);
+                        xText = xText + entryWidth + 6;
+                        graphics.DrawString(text, Seriefont, textBrush, new RectangleF(legendDefault.PosX + 0.06f * legendDefault.Width + 10 + xtext, legendDefault.PosY, legendDefault.Width, legendDefault.Height), stringFormat0);
                         xtext = xText;
                     }
 
@@ -395,11 +395,11 @@ namespace Cylerel.Excel.Plus.ExampleChart
                 float minX, Cylerel.Excel.Plus.xChart.ExcelStyle.ModRunProp moRu, float txt,Font font)
         {
                 int catidx = 0;
-                foreach (string text2 in dicCat.Values)
+                foreach (string catText in dicCat.Values)
                 {
-                bool anText = text2.Any(m => m > 128);
+                bool isEastAsian = catText.Any(m => m > 128);
                 string DrawfontName = "宋体";
-                if (anText)
+                if (isEastAsian)
                 {
                     DrawfontName = moRu.EastAsianFont;
                 }
@@ -408,8 +408,8 @@ namespace Cylerel.Excel.Plus.ExampleChart
                     DrawfontName = moRu.Latin;
                 }
                 font = new System.Drawing.Font(DrawfontName, moRu.Size, style, System.Drawing.GraphicsUnit.Pixel);
-                SizeF sizeF = graphics.MeasureString(text2, font, 0, strFormat);           
-                graphics.DrawString(text2, font, brush, new System.Drawing.RectangleF(pX-sizeF.Width-5, pY+minX*(catidx+0.5f)-sizeF.Height/2, sizeF.Width, moRu.Size + 40), strFormat);
+                SizeF sizeF = graphics.MeasureString(catText, font, 0, strFormat);           
+                graphics.DrawString(catText, font, brush, new System.Drawing.RectangleF(pX-sizeF.Width-5, pY+minX*(catidx+0.5f)-sizeF.Height/2, sizeF.Width, moRu.Size + 40), strFormat);
                 catidx++;
             }
         }
@@ -434,11 +434,11 @@ namespace Cylerel.Excel.Plus.ExampleChart
             float xDistance, float Margin, float minX, Cylerel.Excel.Plus.xChart.ExcelStyle.ModRunProp moRu, string txt = "Axis0")
         {
             int catidx = 0;
-            foreach (string text2 in dicCat.Values)
+            foreach (string catText in dicCat.Values)
             {
-                bool anText = text2.Any(m => m > 128);
+                bool isEastAsian = catText.Any(m => m > 128);
                 string DrawfontName = "宋体";
-                if (anText)
+                if (isEastAsian)
                 {
                     DrawfontName = moRu.EastAsianFont;
                 }
@@ -447,17 +447,17 @@ namespace Cylerel.Excel.Plus.ExampleChart
                     DrawfontName = moRu.Latin;
                 }
                 System.Drawing.Font font = new System.Drawing.Font(DrawfontName, moRu.Size, style, System.Drawing.GraphicsUnit.Pixel);
-                SizeF sizeF = graphics.MeasureString(text2, font, 0, strFormat);
+                SizeF sizeF = graphics.MeasureString(catText, font, 0, strFormat);
                 if (txt == "Axis0")
                 {
-                    graphics.DrawString(text2, font, brush, new System.Drawing.RectangleF(pX + Margin + catidx * xDistance + minX * catidx, pY + 5, sizeF.Width, moRu.Size + 20), strFormat);
+                    graphics.DrawString(catText, font, brush, new System.Drawing.RectangleF(pX + Margin + catidx * xDistance + minX * catidx, pY + 5, sizeF.Width, moRu.Size + 20), strFormat);
 
                 }
                 else if (txt == "Axis45")
                 {
                     graphics.TranslateTransform(pX + Margin / 2f + (catidx * minX + catidx * xDistance), pY + sizeF.Width);
                     graphics.RotateTransform(-45);
-                    graphics.DrawString(text2, font, brush, new System.Drawing.RectangleF(0f, 0f, sizeF.Width, moRu.Size + 20), strFormat);
+                    graphics.DrawString(catText, font, brush, new System.Drawing.RectangleF(0f, 0f, sizeF.Width, moRu.Size + 20), strFormat);
                     graphics.RotateTransform(45);
                     graphics.TranslateTransform(-(pX + Margin / 2f + (catidx * minX + catidx * xDistance)), -pY - sizeF.Width);
 
@@ -466,7 +466,7 @@ namespace Cylerel.Excel.Plus.ExampleChart
                 {
                     graphics.TranslateTransform(pX+Margin+(catidx*minX+catidx*xDistance/2), pY + sizeF.Width+2.2f);
                     graphics.RotateTransform(-90);
-                    graphics.DrawString(text2, font, brush, new System.Drawing.RectangleF(0f, 0f, sizeF.Width, moRu.Size + 20), strFormat);
+                    graphics.DrawString(catText, font, brush, new System.Drawing.RectangleF(0f, 0f, sizeF.Width, moRu.Size + 20), strFormat);
                     graphics.RotateTransform(90);
                     graphics.TranslateTransform(-(pX + Margin + (catidx * minX + catidx * xDistance/2)), -pY - sizeF.Width-2.2f);
 

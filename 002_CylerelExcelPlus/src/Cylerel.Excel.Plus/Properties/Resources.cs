@@ -22,8 +22,7 @@ namespace Cylerel.Excel.Plus.Properties
         {
             get
             {
-                bool flag = Resources.resourceMan == null;
-                if (flag)
+                if (Resources.resourceMan == null)
                 {
                     Resources.resourceMan = new ResourceManager("Cylerel.Excel.Plus.Properties.Resources", typeof(Resources).Assembly);
                 }

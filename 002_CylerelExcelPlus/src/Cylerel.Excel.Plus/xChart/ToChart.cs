@@ -16,17 +16,17 @@ namespace Cylerel.Excel.Plus.xChart
 		public string DrawChart(string title, ChartPart cpChart)
 		{
 			ModRunProp modRunProp = ChartTitleReader.ReadTitleRunProperties(new ModRunProp(), cpChart);
-			Bitmap bitmap = new Bitmap(Convert.ToInt32(((modRunProp.Size * (float)title.Length == 0f) ? ((double)(14 * title.Length) * 1.4) : ((double)(modRunProp.Size * (float)title.Length))) * 1.4), Convert.ToInt32((modRunProp.Size == 0f) ? 19.599999999999998 : ((double)modRunProp.Size * 1.46)));
+			Bitmap bitmap = new Bitmap(Convert.ToInt32((modRunProp.Size * title.Length == 0f ? 14 * title.Length * 1.4 : modRunProp.Size * title.Length) * 1.4), Convert.ToInt32(modRunProp.Size == 0f ? 14 * 1.4 : modRunProp.Size * 1.46));
 			graphics = Graphics.FromImage(bitmap);
 			FontStyle fontStyle = FontStyle.Bold | FontStyle.Italic | FontStyle.Underline;
 			Font font = new Font("宋体", (modRunProp.Size == 0f) ? 14f : modRunProp.Size, fontStyle);
 			graphics.DrawString(title, font, brush, new PointF(0f, 0f));
-			string text2 = AppDomain.CurrentDomain.BaseDirectory + "\\Excel\\img\\";
-			if (!Directory.Exists(text2))
+			string imgDir = AppDomain.CurrentDomain.BaseDirectory + "\\Excel\\img\\";
+			if (!Directory.Exists(imgDir))
 			{
-				Directory.CreateDirectory(text2);
+				Directory.CreateDirectory(imgDir);
 			}
-			bitmap.Save(text2 + "title.png", ImageFormat.Png);
+			bitmap.Save(imgDir + "title.png", ImageFormat.Png);
 			graphics.Dispose();
 			bitmap.Dispose();
 			return "";

@@ -14,13 +14,13 @@ namespace Cylerel.Excel.Plus.xChart
     {
         internal static void DrawChartTitle(DocumentFormat.OpenXml.OpenXmlElement chartElement, Bitmap bitmap, float x, float y, Graphics graphics, Brush brush, string titleText, ThemePart themePart)
         {
-            int num = 0;
-            DocumentFormat.OpenXml.Drawing.Charts.Title title = chartElement.Elements<DocumentFormat.OpenXml.Drawing.Charts.Title>().FirstOrDefault<DocumentFormat.OpenXml.Drawing.Charts.Title>();
+            int richDrawn = 0;
+            DocumentFormat.OpenXml.Drawing.Charts.Title title = chartElement.Elements<DocumentFormat.OpenXml.Drawing.Charts.Title>().FirstOrDefault();
             if (title == null)
             {
                 return;
             }
-            foreach (DocumentFormat.OpenXml.OpenXmlElement current in (title != null) ? title.ChildElements : null)
+            foreach (DocumentFormat.OpenXml.OpenXmlElement current in title.ChildElements)
             {
                 string localName = current.LocalName;
                 if (localName != null)
@@ -33,15 +33,15 @@ namespace Cylerel.Excel.Plus.xChart
                             titleText = (current as DocumentFormat.OpenXml.Drawing.Charts.ChartText).StringReference?.StringCache?.InnerText;
                             continue;
                         }
-                        num = 1;
-                        List<ExcelStyle.ModRun> listModRun_ = xTitle.ReadRichTextRuns((current as DocumentFormat.OpenXml.Drawing.Charts.ChartText).RichText, bitmap, x, y, graphics, brush, themePart);
-                        xTitle.DrawRuns(listModRun_, x, y, bitmap, graphics, brush);
+                        richDrawn = 1;
+                        List<ExcelStyle.ModRun> runs = xTitle.ReadRichTextRuns((current as DocumentFormat.OpenXml.Drawing.Charts.ChartText).RichText, bitmap, x, y, graphics, brush, themePart);
+                        xTitle.DrawRuns(runs, x, y, bitmap, graphics, brush);
                     }
                     else if (localName != "rich")
                     {
                         if (localName == "txPr")
                         {
-                            if (num == 0)
+                            if (richDrawn == 0)
                             {
                                 ExcelStyle.ModRunProp modRunProp = xTitle.ReadDefaultRunProperties(current as DocumentFormat.OpenXml.Drawing.Charts.TextProperties, bitmap, x, y, graphics, brush);
                                 Font font = new Font("宋体", modRunProp.Size);
@@ -51,15 +51,10 @@ namespace Cylerel.Excel.Plus.xChart
                     }
                 }
             }
-            num = 0;
         }
         private static List<ExcelStyle.ModRun> ReadRichTextRuns(RichText richText, Bitmap bitmap, float x, float y, Graphics graphics, Brush brush, ThemePart themePart)
         {
-            int drawColor4bt = 255;
-            int drawColor4bt2 = 0;
-            int drawColor4bt3 = 0;
-            int drawColor4bt4 = 0;
-            Color drawColor = Color.FromArgb(drawColor4bt, drawColor4bt2, drawColor4bt3, drawColor4bt4);
+            Color drawColor = Color.FromArgb(255, 0, 0, 0);
             List<ExcelStyle.ModRun> result = new List<ExcelStyle.ModRun>();
             ExcelStyle.ModBody modBody = new ExcelStyle.ModBody();
             if (richText.BodyProperties != null)
@@ -98,7 +93,7 @@ namespace Cylerel.Excel.Plus.xChart
             {
                 if (current2.LocalName == "p")
                 {
-                    string allText_ = "";
+                    string allText = "";
                     DocumentFormat.OpenXml.Drawing.Paragraph paragraph = current2 as DocumentFormat.OpenXml.Drawing.Paragraph;
                     ExcelStyle.ModRunProp modRunProp = null;
                     if (paragraph.ParagraphProperties != null)
@@ -263,10 +258,10 @@ namespace Cylerel.Excel.Plus.xChart
                                     }
                                     else if (localName == "t")
                                     {
-                                        allText_ = current8.InnerText;
+                                        allText = current8.InnerText;
                                         ExcelStyle.ModRun modRun = new ExcelStyle.ModRun();
                                         modRun.ModRunProps = modRunProp2;
-                                        modRun.AllText = allText_;
+                                        modRun.AllText = allText;
                                         result.Add(modRun);
                                     }
                                 }
@@ -384,7 +379,7 @@ namespace Cylerel.Excel.Plus.xChart
             graphics.SmoothingMode = SmoothingMode.HighQuality;
             graphics.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
             graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-            float max = listModRun.Max((ExcelStyle.ModRun m) => m.ModRunProps.Size);
+            float max = listModRun.Max(m => m.ModRunProps.Size);
             float num = 0f;
             foreach (ExcelStyle.ModRun current in listModRun)
             {
@@ -408,9 +403,9 @@ namespace Cylerel.Excel.Plus.xChart
                 {
                     fontStyle &= ~FontStyle.Underline;
                 }
-                bool flag = text.Any((char m) => m > '\u0080');
+                bool isEastAsian = text.Any(m => m > '\u0080');
                 string familyName = "宋体";
-                if (flag)
+                if (isEastAsian)
                 {
                     familyName = current.ModRunProps.EastAsianFont;
                 }

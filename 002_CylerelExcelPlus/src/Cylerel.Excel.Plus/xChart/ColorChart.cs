@@ -8,20 +8,19 @@ namespace Cylerel.Excel.Plus.xChart
     using System;
     using System.Collections.Generic;
     using System.Drawing;
-    using System.Runtime.CompilerServices;
 
     public class ColorChart
     {
         public static Dictionary<int, Dictionary<int, Color>> ColorRender(OpenXmlElementList ploatChiles, ThemePart themePart)
         {
-            Dictionary<int, Dictionary<int, Color>> dictionary = new Dictionary<int, Dictionary<int, Color>>();
-            Color yellowColor = Color.FromArgb(0xff, 0x44, 0x72, 0xc4);
+            Dictionary<int, Dictionary<int, Color>> colors = new Dictionary<int, Dictionary<int, Color>>();
+            Color serColor = Color.FromArgb(0xff, 0x44, 0x72, 0xc4);
             foreach (OpenXmlElement element in ploatChiles)
             {
                 if (element.LocalName == "ser")
                 {
-                    Dictionary<int, Color> dictionary2 = new Dictionary<int, Color>();
-                    int num = 0;
+                    Dictionary<int, Color> serColors = new Dictionary<int, Color>();
+                    int serIdx = 0;
                     foreach (OpenXmlElement element2 in element.ChildElements)
                     {
                         string localName = element2.LocalName;
@@ -50,38 +49,38 @@ namespace Cylerel.Excel.Plus.xChart
                                         SolidFill fill = element3 as SolidFill;
                                         xColorFromDraw _draw = new xColorFromDraw();
                                         _draw.SetColor(fill, themePart);
-                                        if (dictionary2.ContainsKey(key))
+                                        if (serColors.ContainsKey(key))
                                         {
-                                            dictionary2[key] = _draw.DrawColor;
+                                            serColors[key] = _draw.DrawColor;
                                             continue;
                                         }
-                                        dictionary2.Add(key, _draw.DrawColor);
+                                        serColors.Add(key, _draw.DrawColor);
                                     }
                                 }
                                 continue;
                             }
                             foreach (OpenXmlElement element4 in element2.ChildElements)
                             {
-                                string str2 = element4.LocalName;
-                                switch (str2)
+                                string spPrName = element4.LocalName;
+                                switch (spPrName)
                                 {
                                     case "solidFill":
                                         SolidFill fill2 = element4 as SolidFill;
                                         xColorFromDraw _draw2 = new xColorFromDraw();
                                         _draw2.SetColor(fill2, themePart);
-                                        yellowColor = _draw2.DrawColor;
-                                        dictionary2[-1] = yellowColor;
+                                        serColor = _draw2.DrawColor;
+                                        serColors[-1] = serColor;
                                         break;
                                     case "ln":
                                         foreach (OpenXmlElement element5 in element4.ChildElements)
                                         {
-                                            if (element5.LocalName == "solidFill" && !dictionary2.ContainsKey(-1))
+                                            if (element5.LocalName == "solidFill" && !serColors.ContainsKey(-1))
                                             {
                                                 SolidFill fill3 = element5 as SolidFill;
                                                 xColorFromDraw _draw3 = new xColorFromDraw();
                                                 _draw3.SetColor(fill3, themePart);
-                                                yellowColor = _draw3.DrawColor;
-                                                dictionary2[-1] = yellowColor;
+                                                serColor = _draw3.DrawColor;
+                                                serColors[-1] = serColor;
                                             }
                                         }
                                         break;
@@ -92,29 +91,29 @@ namespace Cylerel.Excel.Plus.xChart
                         }
                         else
                         {
-                            num = Convert.ToInt32((element2 as DocumentFormat.OpenXml.Drawing.Charts.Index)?.Val?.Value);
+                            serIdx = Convert.ToInt32((element2 as DocumentFormat.OpenXml.Drawing.Charts.Index)?.Val?.Value);
                         }
                     }
-                    if (!dictionary2.ContainsKey(-1))
+                    if (!serColors.ContainsKey(-1))
                     {
-                        dictionary2[-1] = Color.FromArgb(0xff, 0x44, 0x72, 0xc4);
+                        serColors[-1] = Color.FromArgb(0xff, 0x44, 0x72, 0xc4);
                     }
-                    dictionary.Add(num, dictionary2);
+                    colors.Add(serIdx, serColors);
                 }
             }
-            return dictionary;
+            return colors;
         }
 
         public static Dictionary<int, Dictionary<int, Color>> CorRender(OpenXmlElementList ploatChiles, ThemePart themePart)
         {
-            Dictionary<int, Dictionary<int, Color>> dictionary = new Dictionary<int, Dictionary<int, Color>>();
-            Color yellowColor = Color.FromArgb(0xff, 0x44, 0x72, 0xc4);
+            Dictionary<int, Dictionary<int, Color>> colors = new Dictionary<int, Dictionary<int, Color>>();
+            Color serColor = Color.FromArgb(0xff, 0x44, 0x72, 0xc4);
             foreach (OpenXmlElement element in ploatChiles)
             {
                 if (element.LocalName == "ser")
                 {
-                    Dictionary<int, Color> dictionary2 = new Dictionary<int, Color>();
-                    int num = 0;
+                    Dictionary<int, Color> serColors = new Dictionary<int, Color>();
+                    int serIdx = 0;
                     foreach (OpenXmlElement element2 in element.ChildElements)
                     {
                         string localName = element2.LocalName;
@@ -143,28 +142,28 @@ namespace Cylerel.Excel.Plus.xChart
                                         SolidFill fill = element3 as SolidFill;
                                         xColorFromDraw _draw = new xColorFromDraw();
                                         _draw.SetColor(fill, themePart);
-                                        if (dictionary2.ContainsKey(key))
+                                        if (serColors.ContainsKey(key))
                                         {
-                                            dictionary2[key] = _draw.DrawColor;
+                                            serColors[key] = _draw.DrawColor;
                                             continue;
                                         }
-                                        dictionary2.Add(key, _draw.DrawColor);
+                                        serColors.Add(key, _draw.DrawColor);
                                     }
                                 }
                                 continue;
                             }
                             foreach (OpenXmlElement element4 in element2.ChildElements)
                             {
-                                string str = element4.LocalName;
-                                if (!(str == "ln"))
+                                string spPrName = element4.LocalName;
+                                if (!(spPrName == "ln"))
                                 {
-                                    if (str == "solidFill")
+                                    if (spPrName == "solidFill")
                                     {
                                         SolidFill fill2 = element4 as SolidFill;
                                         xColorFromDraw _draw2 = new xColorFromDraw();
                                         _draw2.SetColor(fill2, themePart);
-                                        yellowColor = _draw2.DrawColor;
-                                        dictionary2[-1] = yellowColor;
+                                        serColor = _draw2.DrawColor;
+                                        serColors[-1] = serColor;
                                     }
                                     continue;
                                 }
@@ -175,21 +174,21 @@ namespace Cylerel.Excel.Plus.xChart
                                         SolidFill fill3 = element5 as SolidFill;
                                         xColorFromDraw _draw3 = new xColorFromDraw();
                                         _draw3.SetColor(fill3, themePart);
-                                        yellowColor = _draw3.DrawColor;
-                                        dictionary2[-1] = yellowColor;
+                                        serColor = _draw3.DrawColor;
+                                        serColors[-1] = serColor;
                                     }
                                 }
                             }
                         }
                         else
                         {
-                            num = Convert.ToInt32((element2 as DocumentFormat.OpenXml.Drawing.Charts.Index)?.Val?.Value);
+                            serIdx = Convert.ToInt32((element2 as DocumentFormat.OpenXml.Drawing.Charts.Index)?.Val?.Value);
                         }
                     }
-                    dictionary.Add(num, dictionary2);
+                    colors.Add(serIdx, serColors);
                 }
             }
-            return dictionary;
+            return colors;
         }
     }
 }

@@ -3,7 +3,6 @@ namespace Cylerel.Excel.Plus.xChart
     using System.Collections.Generic;
     using System.Drawing;
     using System.Linq;
-    using System.Runtime.CompilerServices;
 
     public class DicFormat
     {

@@ -20,12 +20,11 @@ namespace Cylerel.Excel.Plus.xChart
             if (slidePart == null)
                 return null;
             ExcelChart.ImageSize chartSize = new ExcelChart.ImageSize(width,height);
-            ChartReference chart2 = chart;
             string relId = string.Empty;
-            if (chart2.Id != null)
+            if (chart.Id != null)
             {
 
-                relId = chart2.Id.Value;
+                relId = chart.Id.Value;
                 var chartPart = slidePart.GetPartById(relId);
                 if (chartPart != null && chartPart.RootElement?.LocalName == "chartSpace")
                 {
@@ -40,60 +39,60 @@ namespace Cylerel.Excel.Plus.xChart
         {
 
 
-            Chart chart = ((OpenXmlElement)((OpenXmlPart)cPart).RootElement).Elements<Chart>().FirstOrDefault<Chart>();
-            var plotArea = ((OpenXmlElement)chart).Elements<PlotArea>().FirstOrDefault<PlotArea>();
-            string title = ((OpenXmlElement)plotArea).Parent?.Elements<Title>()?.FirstOrDefault<Title>()?.InnerText;
-            float drawWidth = (float)imgSize.Width;
-            float drawHeight = (float)imgSize.Height;
+            Chart chart = cPart.RootElement.Elements<Chart>().FirstOrDefault();
+            var plotArea = chart.Elements<PlotArea>().FirstOrDefault();
+            string title = plotArea.Parent?.Elements<Title>()?.FirstOrDefault()?.InnerText;
+            float drawWidth = imgSize.Width;
+            float drawHeight = imgSize.Height;
             System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(Convert.ToInt32(drawWidth), Convert.ToInt32(drawHeight));
-            System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage((System.Drawing.Image)bitmap);
+            System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
             graphics.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
             graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
             graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-            System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb((int)byte.MaxValue, 212, 212, 212), 1f);
-            System.Drawing.Brush brush = (System.Drawing.Brush)new System.Drawing.SolidBrush(System.Drawing.Color.Black);
-            System.Drawing.Color colorVal = System.Drawing.Color.FromArgb((int)byte.MaxValue, 68, 114, 196);
-            foreach (OpenXmlElement openXmlElement2 in ((OpenXmlElement)plotArea).ChildElements)
+            System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(byte.MaxValue, 212, 212, 212), 1f);
+            System.Drawing.Brush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+            System.Drawing.Color colorVal = System.Drawing.Color.FromArgb(byte.MaxValue, 68, 114, 196);
+            foreach (OpenXmlElement chartTypeElement in plotArea.ChildElements)
             {
-                string localName = openXmlElement2.LocalName;
+                string localName = chartTypeElement.LocalName;
                 if (!(localName == "barChart"))
                 {
                     if (localName == "pieChart")
                     {
-                        var pos = Model(plotArea.Parent.Elements<Title>().FirstOrDefault<Title>(), new Func.Area.ChartPos(0.42f * drawWidth, 0.033f * drawHeight), drawWidth, drawHeight);
-                        xTitle.DrawChartTitle(openXmlElement2.Parent.Parent, bitmap, pos.PosX,pos.PosY, graphics, brush, title, themePart);
-                        var dicAllData = GetData(openXmlElement2.ChildElements);
-                        DrawChar.DrawPieChart(plotArea, chart, dicAllData, openXmlElement2, themePart, drawWidth, drawHeight, graphics, pen, brush, bitmap, colorVal);
+                        var pos = Model(plotArea.Parent.Elements<Title>().FirstOrDefault(), new Func.Area.ChartPos(0.42f * drawWidth, 0.033f * drawHeight), drawWidth, drawHeight);
+                        xTitle.DrawChartTitle(chartTypeElement.Parent.Parent, bitmap, pos.PosX,pos.PosY, graphics, brush, title, themePart);
+                        var dicAllData = GetData(chartTypeElement.ChildElements);
+                        DrawChar.DrawPieChart(plotArea, chart, dicAllData, chartTypeElement, themePart, drawWidth, drawHeight, graphics, pen, brush, bitmap, colorVal);
                         return bitmap;
                     }
 
                     if (localName == "lineChart")
                     {
-                        var dicAllData = GetData(openXmlElement2.ChildElements);
+                        var dicAllData = GetData(chartTypeElement.ChildElements);
                         var data = dicAllData[0];
                         var pos = new Func.Area.ChartPos(0.406f * drawWidth, 0.022f * drawHeight);
-                        pos = Model(plotArea.Parent.Elements<Title>().FirstOrDefault<Title>(), pos, drawWidth, drawHeight);
-                        xTitle.DrawChartTitle(openXmlElement2.Parent.Parent, bitmap, pos.PosX,pos.PosY, graphics, brush, title, themePart);
-                        DrawChar.DrawLineChart(plotArea, chart, dicAllData, openXmlElement2, themePart, drawWidth, drawHeight, graphics, pen, brush, bitmap, colorVal);
+                        pos = Model(plotArea.Parent.Elements<Title>().FirstOrDefault(), pos, drawWidth, drawHeight);
+                        xTitle.DrawChartTitle(chartTypeElement.Parent.Parent, bitmap, pos.PosX,pos.PosY, graphics, brush, title, themePart);
+                        DrawChar.DrawLineChart(plotArea, chart, dicAllData, chartTypeElement, themePart, drawWidth, drawHeight, graphics, pen, brush, bitmap, colorVal);
                         return bitmap;
                     }
                 }
                 else
                 {
-                    var barChart = plotArea.Elements<BarChart>().FirstOrDefault<BarChart>();
+                    var barChart = plotArea.Elements<BarChart>().FirstOrDefault();
                     string innerText = barChart.BarDirection?.Val?.InnerText;
                     string layout = barChart.BarGrouping?.Val?.InnerText;
-                    var dicAllData = GetData(openXmlElement2.ChildElements);
+                    var dicAllData = GetData(chartTypeElement.ChildElements);
                     double maxPoint = DrawChar.GetMaxStr(dicAllData);
                     maxPoint = CommMethod.GetMaxPoint(maxPoint);
                     double drwNume = DrawChar.DrawLine(maxPoint ,CommMethod.GetStep(maxPoint));
                     var pos = new Func.Area.ChartPos(drawWidth * 0.4416f, drawHeight * 0.033f);
 
-                    pos = Model(plotArea.Parent.Elements<Title>().FirstOrDefault<Title>(), pos, drawWidth, drawHeight);
-                    xTitle.DrawChartTitle(openXmlElement2.Parent.Parent, bitmap, pos.PosX, pos.PosY, graphics, brush, title, themePart);
-                    DrawBarChart(plotArea, innerText, layout, dicAllData, (DocumentFormat.OpenXml.OpenXmlElement)openXmlElement2, themePart, maxPoint, drwNume, drawWidth, drawHeight, graphics, pen, brush, bitmap, colorVal, chart);
+                    pos = Model(plotArea.Parent.Elements<Title>().FirstOrDefault(), pos, drawWidth, drawHeight);
+                    xTitle.DrawChartTitle(chartTypeElement.Parent.Parent, bitmap, pos.PosX, pos.PosY, graphics, brush, title, themePart);
+                    DrawBarChart(plotArea, innerText, layout, dicAllData, chartTypeElement, themePart, maxPoint, drwNume, drawWidth, drawHeight, graphics, pen, brush, bitmap, colorVal, chart);
                     return bitmap;
                 }
             }
@@ -167,7 +166,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                     switch (chile5.LocalName)
                                                     {
                                                         case "ptCount":
-                                                            var temp = ((DocumentFormat.OpenXml.Drawing.Charts.UnsignedIntegerType)(chile5 as DocumentFormat.OpenXml.Drawing.Charts.PointCount)).Val;
+                                                            var temp = (chile5 as PointCount).Val;
                                                             ptCount = (int)temp.Value;
                                                             break;
                                                         case "pt":
@@ -281,7 +280,7 @@ namespace Cylerel.Excel.Plus.xChart
         {
             if (dicAllData != null)
             {
-                var valList = dicAllData["val"].Values.ToList<object>();
+                var valList = dicAllData["val"].Values.ToList();
                 double maxValue = Convert.ToDouble(valList[0]);
                 foreach (var val in valList)
                 {
@@ -479,7 +478,7 @@ namespace Cylerel.Excel.Plus.xChart
                     var valList = GetValue(ploatChile, themePart);
                     maxPoint = CommMethod.GetMaxPoint(valList.Max(m => m.ValueList.Sum()));
                     drwNume = DrawLine(maxPoint, CommMethod.GetStep(maxPoint));
-                    var dicLabel = valList.FirstOrDefault<DicFormat.ValueInfo>().ViewLable;
+                    var dicLabel = valList.FirstOrDefault().ViewLable;
                     //确定绘图框
                     pos = new Func.Area.ChartPos(0.077f * drawWidth, 0.12f * drawHeight, 0.9f * drawWidth, 0.606f * drawHeight);
                     pos = Model(plotArea, pos, drawWidth, drawHeight);
@@ -526,7 +525,7 @@ namespace Cylerel.Excel.Plus.xChart
                             }
                             using (System.Drawing.SolidBrush brushReact = new System.Drawing.SolidBrush(colorVal))
                             {
-                                graphics.FillRectangle((System.Drawing.Brush)brushReact, new System.Drawing.RectangleF(x + overWidth + (float)offsetX, y + height - (float)val2 - (float)sumValue, colWidth, (float)val2));
+                                graphics.FillRectangle(brushReact, new System.Drawing.RectangleF(x + overWidth + (float)offsetX, y + height - (float)val2 - (float)sumValue, colWidth, (float)val2));
                                 var dicDlbls = dicLabel[indy];
                                 if (dicDlbls.Count != 0)
                                 {
@@ -563,7 +562,7 @@ namespace Cylerel.Excel.Plus.xChart
                     }
                     BottomChart.GetBottomImg(ploatChile, bitmap, x + overWidth / 3f, y + height, graphics, brush, dicAllData["cat"], width, colWidth, overWidth, gapWidth, pos, 0f, 0f, "col", "stacked");
                     //绘制图例
-                    BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault<Legend>(), bitmap, graphics, brush, themePart, pen, valColor, "");
+                    BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault(), bitmap, graphics, brush, themePart, pen, valColor, "");
                 }
                 else if (layout == "clustered")
                 {
@@ -576,7 +575,7 @@ namespace Cylerel.Excel.Plus.xChart
                     width = pos.Width;
 
                     var valList = GetValue(ploatChile, themePart);
-                    var dicLabel = valList.FirstOrDefault<DicFormat.ValueInfo>().ViewLable;
+                    var dicLabel = valList.FirstOrDefault().ViewLable;
                     scaleTxt = height / (float)(drwNume - 1);
                     var axAttr = Mods.AxAttr(ploatChile);
                     //绘制刻度
@@ -617,7 +616,7 @@ namespace Cylerel.Excel.Plus.xChart
                                 else
                                     colorVal = valColor[row][-1];
                             }
-                            var valList2 = tempChange[row]["val"].Values.ToList<object>();
+                            var valList2 = tempChange[row]["val"].Values.ToList();
                             double val = 0;
                             try
                             {
@@ -629,7 +628,7 @@ namespace Cylerel.Excel.Plus.xChart
                             var val1 = val * height / maxPoint;
                             using (System.Drawing.SolidBrush brushReact = new System.Drawing.SolidBrush(colorVal))
                             {
-                                graphics.FillRectangle((System.Drawing.Brush)brushReact, new System.Drawing.RectangleF(
+                                graphics.FillRectangle(brushReact, new System.Drawing.RectangleF(
                                     x + OverHeightPer + ColHeightPer * j * col + (col - 1) * SpaceHeight * j + j * ColHeightSum + row * ColHeightPer + row * SpaceHeight,
                                     (drawHeight - height) / 2 + height - (float)val1,
                                     ColHeightPer,
@@ -662,7 +661,7 @@ namespace Cylerel.Excel.Plus.xChart
                     ColHeightSum = OverHeightPer + ColHeightPer + ColHeightSum + SpaceHeight;
                     BottomChart.GetBottomImg(ploatChile, bitmap, x, (drawHeight - height) / 2 + height, graphics, brush, dicAllData["cat"], width, ColHeightPer, OverHeightPer, ColHeightSum, pos, SpaceHeight, col, "col", "");
                     //绘制图例
-                    BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault<Legend>(), bitmap, graphics, brush, themePart, pen, valColor, "");
+                    BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault(), bitmap, graphics, brush, themePart, pen, valColor, "");
                 }
             }
             else if (innerText == "row")
@@ -677,7 +676,7 @@ namespace Cylerel.Excel.Plus.xChart
                     height = pos.Height;
                     width = pos.Width;
                     var valTemps = GetValue(ploatChile, themePart);
-                    var dicLabel = valTemps.FirstOrDefault<DicFormat.ValueInfo>().ViewLable;
+                    var dicLabel = valTemps.FirstOrDefault().ViewLable;
                     //绘制刻度
                     var scaleSpacing = height / (float)(drwNume - 1);
                     for (int i = 0; i < drwNume; i++)
@@ -719,11 +718,11 @@ namespace Cylerel.Excel.Plus.xChart
                                 else
                                     colorVal = valColor[numDescribe][-1];
                             }
-                            var valList = tempChange[numDescribe]["val"].Values.ToList<object>();
+                            var valList = tempChange[numDescribe]["val"].Values.ToList();
                             var valNow2 = Convert.ToDouble(valList[j]) * height / maxPoint;
                             using (var brushNew = new System.Drawing.SolidBrush(colorVal))
                             {
-                                graphics.FillRectangle((System.Drawing.Brush)brushNew,
+                                graphics.FillRectangle(brushNew,
                                    new System.Drawing.RectangleF(
                                        x + overWidth + HeightSum * j * numDash + (numDash - 1) * gapWidth * j + j * serWidth + numDescribe * HeightSum + numDescribe * gapWidth,
                                        (drawHeight - height) / 2 + height - (float)valNow2,
@@ -764,7 +763,7 @@ namespace Cylerel.Excel.Plus.xChart
                     serWidth = overWidth + HeightSum + serWidth + gapWidth;
                     BottomChart.GetBottomImg(ploatChile, bitmap, x, (drawHeight - height) / 2 + height, graphics, brush, dicAllData["cat"], width, HeightSum, overWidth, serWidth, pos, gapWidth, numDash, "col", "");
                     //绘制图例
-                    BottomChart.DrawForexam(valTemps, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault<Legend>(), bitmap, graphics, brush, themePart, pen, valColor, "");
+                    BottomChart.DrawForexam(valTemps, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault(), bitmap, graphics, brush, themePart, pen, valColor, "");
                 }
             }
             else if (innerText == "bar")
@@ -820,7 +819,7 @@ namespace Cylerel.Excel.Plus.xChart
                             using (var brushReact = new System.Drawing.SolidBrush(colorVal))
                             {
                                 //绘制柱体
-                                graphics.FillRectangle((System.Drawing.Brush)brushReact, new System.Drawing.RectangleF(x + (float)sumValue, y + (float)offsetY + overHeight, (float)val2, colHeight));
+                                graphics.FillRectangle(brushReact, new System.Drawing.RectangleF(x + (float)sumValue, y + (float)offsetY + overHeight, (float)val2, colHeight));
                             }
                             graphics.DrawRectangle(pen, x + (float)sumValue, y + (float)offsetY + overHeight, (float)val2, colHeight);
                             sumValue += val2;
@@ -830,14 +829,14 @@ namespace Cylerel.Excel.Plus.xChart
                     valList.Reverse();
                     BottomChart.GetBottomImg(ploatChile, bitmap, x, y, graphics, brush, dicAllData["cat"].Reverse().ToDictionary(m => m.Key, m => m.Value), width, colHeight, overHeight, colHeight + gapHeight, pos, 0f, 0f, "row");
                     //绘制图例
-                    BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault<Legend>(), bitmap, graphics, brush, themePart, pen, valColor, "");
+                    BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault(), bitmap, graphics, brush, themePart, pen, valColor, "");
                 }
                 else if (layout == "clustered")
                 {
                     var valList = GetValue(ploatChile, themePart);
                     drwNume = DrawChar.DrawLine(maxPoint, CommMethod.GetStep(maxPoint));
-                    var dicLabel = valList.FirstOrDefault<DicFormat.ValueInfo>().ViewLable;
-                    List<object> objectList = tempChange[0]["cat"].Values.ToList<object>();
+                    var dicLabel = valList.FirstOrDefault().ViewLable;
+                    List<object> objectList = tempChange[0]["cat"].Values.ToList();
                     var catWidth = DrawChar.GetMaxWidth("", graphics, "maxSize", objectList);
                     pos = new Func.Area.ChartPos(0.05f * drawWidth + catWidth, 0.12f * drawHeight, 0.805369f * drawWidth - catWidth, 0.61f * drawHeight);
                     pos = Model(plotArea, pos, drawWidth, drawHeight);
@@ -846,7 +845,7 @@ namespace Cylerel.Excel.Plus.xChart
                     height = pos.Height;
                     width = pos.Width;
 
-                    double maxP = Convert.ToDouble(tempChange[0]["val"].Values.ToList<object>().FirstOrDefault());
+                    double maxP = Convert.ToDouble(tempChange[0]["val"].Values.ToList().FirstOrDefault());
                     var msg = "";
                     //绘制刻度
                     var spacingScaleTxt = width / (float)(drwNume - 1);
@@ -894,7 +893,7 @@ namespace Cylerel.Excel.Plus.xChart
                                     }
                                 }
                             }
-                            var valList2 = tempChange[serIndex]["val"].Values.ToList<object>();
+                            var valList2 = tempChange[serIndex]["val"].Values.ToList();
                             double valNow = Convert.ToDouble(valList2[serLen - j - 1]);
                             if (valNow < 1)
                                 valNow = valNow * 100;
@@ -904,7 +903,7 @@ namespace Cylerel.Excel.Plus.xChart
                             {
                                 if (!istrue)
                                 {
-                                    var catText = tempChange[serIndex]["cat"].Values.ToList<object>()[serLen - j - 1].ToString();
+                                    var catText = tempChange[serIndex]["cat"].Values.ToList()[serLen - j - 1].ToString();
                                     float textWidth = GetMaxWidth(catText, graphics, "everySize");
                                     graphics.DrawString(catText,
                                          new System.Drawing.Font("宋体", 12f),
@@ -912,7 +911,7 @@ namespace Cylerel.Excel.Plus.xChart
                                          new System.Drawing.PointF(x - 2 * textWidth, barY));
                                 }
 
-                                graphics.FillRectangle((System.Drawing.Brush)brushNew,
+                                graphics.FillRectangle(brushNew,
                                       new System.Drawing.RectangleF(x,
                                       barY,
                                       (float)_val1,
@@ -944,7 +943,7 @@ namespace Cylerel.Excel.Plus.xChart
                     }
 
                     //绘制图例
-                    BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault<Legend>(), bitmap, graphics, brush, themePart, pen, valColor, "");
+                    BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault(), bitmap, graphics, brush, themePart, pen, valColor, "");
                 }
             }
         }
@@ -975,7 +974,7 @@ namespace Cylerel.Excel.Plus.xChart
             double totalAngle = 0;
             for (int index = 0; index < valCount; ++index)
             {
-                double val = Convert.ToDouble(dicAllData["val"].Values.ToList<object>()[index]);
+                double val = Convert.ToDouble(dicAllData["val"].Values.ToList()[index]);
                 totalAngle += val;
             }
             double statAngle = 0.0;
@@ -1002,7 +1001,7 @@ namespace Cylerel.Excel.Plus.xChart
             for (int index = 0; index < valCount; ++index)
             {
                 statAngle = statAngle + sweepAngle;
-                sweepAngle = Convert.ToDouble(dicAllData["val"].Values.ToList<object>()[index]) / totalAngle * 360.0;
+                sweepAngle = Convert.ToDouble(dicAllData["val"].Values.ToList()[index]) / totalAngle * 360.0;
                 System.Drawing.Rectangle rect = new System.Drawing.Rectangle((int)x, (int)y, (int)width, (int)width);
                 if (valColor.ContainsKey(0))
                 {
@@ -1013,16 +1012,16 @@ namespace Cylerel.Excel.Plus.xChart
                 }
 
                 using (System.Drawing.SolidBrush solidBrush = new System.Drawing.SolidBrush(colorVal))
-                    graphics.FillPie((System.Drawing.Brush)solidBrush, rect, 270f + (float)statAngle, (float)sweepAngle);
+                    graphics.FillPie(solidBrush, rect, 270f + (float)statAngle, (float)sweepAngle);
             }
             pos = new Func.Area.ChartPos(0.24f * drawWidth, 0.94f * drawHeight, 0.046f * drawWidth, 0.52f * drawHeight);
-            pos = Model(chart.Elements<Legend>().FirstOrDefault<Legend>(), pos, drawWidth, drawHeight);
+            pos = Model(chart.Elements<Legend>().FirstOrDefault(), pos, drawWidth, drawHeight);
             x = pos.PosX;
             y = pos.PosY;
             width = pos.Width;
             height = pos.Height;
             //绘制图例
-            BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault<Legend>(), bitmap, graphics, brush, themePart, pen, valColor, "pieChart");
+            BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault(), bitmap, graphics, brush, themePart, pen, valColor, "pieChart");
         }
         /// <summary>
         /// 创建线图
@@ -1074,13 +1073,13 @@ namespace Cylerel.Excel.Plus.xChart
             {
                 graphics.DrawLine(pen, 0.051f * drawWidth,
                        0.955f * drawHeight - scaleSpacing * i,
-                   (float)width,
+                   width,
                    0.955f * drawHeight - scaleSpacing * i);
                 graphics.DrawString((stepValue * i).ToString(),
                     new System.Drawing.Font("宋体", 9f),
                     brush,
                     new System.Drawing.PointF(
-                        (float)x - 10,
+                        x - 10,
                         0.955f * drawHeight - scaleSpacing * i));
             }
             //绘制点
@@ -1094,7 +1093,7 @@ namespace Cylerel.Excel.Plus.xChart
                 System.Drawing.Drawing2D.GraphicsPath tempGP = new System.Drawing.Drawing2D.GraphicsPath();
                 for (int idy = 0; idy < n; idy++)
                 {
-                    var valList = dicNow["val"].Values.ToList<object>();
+                    var valList = dicNow["val"].Values.ToList();
                     if ((idy + 1) < n)
                     {
                         var _val1 = Convert.ToDouble(valList[idy]) * height / maxPoint;
@@ -1119,14 +1118,14 @@ namespace Cylerel.Excel.Plus.xChart
             //绘制Cat
             for (int i = dicAllData["cat"].Values.Count - 1; i >= 0; i--)
             {
-                graphics.DrawString(dicAllData["cat"].Values.ToList<object>()[i].ToString(), new System.Drawing.Font("宋体", 9f),
+                graphics.DrawString(dicAllData["cat"].Values.ToList()[i].ToString(), new System.Drawing.Font("宋体", 9f),
                     brush, new System.Drawing.PointF(
                    30 + x + spacing * i,
                     drawHeight - 0.046f * height));
             }
             //绘制图例
             var valList4 = GetValue(ploatChile, themePart);
-            BottomChart.DrawForexam(valList4, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault<Legend>(), bitmap, graphics, brush, themePart, pen, valColor, "");
+            BottomChart.DrawForexam(valList4, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault(), bitmap, graphics, brush, themePart, pen, valColor, "");
         }
         /// <summary>
         /// 创建散点图

@@ -175,12 +175,12 @@ internal class ChartTextHelper
 												}
 												foreach (OpenXmlElement childElement6 in childElement5.ChildElements)
 												{
-													string localName2 = childElement6.LocalName;
-													if (!(localName2 == "solidFill"))
+													string propName = childElement6.LocalName;
+													if (propName != "solidFill")
 													{
-														if (!(localName2 == "latin"))
+														if (propName != "latin")
 														{
-															if (localName2 == "ea")
+															if (propName == "ea")
 															{
 																EastAsianFont eastAsianFont2 = childElement6 as EastAsianFont;
 																string typeface2 = ResolveFontName(ReadThemeFonts(themePart), eastAsianFont2.Typeface.Value);
@@ -269,12 +269,12 @@ internal class ChartTextHelper
 										}
 										foreach (OpenXmlElement childElement10 in childElement9.ChildElements)
 										{
-											string localName4 = childElement10.LocalName;
-											if (!(localName4 == "solidFill"))
+											string propName = childElement10.LocalName;
+											if (propName != "solidFill")
 											{
-												if (!(localName4 == "latin"))
+												if (propName != "latin")
 												{
-													if (localName4 == "ea")
+													if (propName == "ea")
 													{
 														EastAsianFont eastAsianFont = childElement10 as EastAsianFont;
 														string typeface = ResolveFontName(ReadThemeFonts(themePart), eastAsianFont.Typeface.Value);

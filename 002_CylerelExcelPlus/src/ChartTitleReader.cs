@@ -10,7 +10,7 @@ internal class ChartTitleReader
 {
 	internal static ModBody ReadTitleBodyProperties(ModBody modBody, ChartPart chartPart)
 	{
-		Chart chart = ((OpenXmlPart)chartPart).RootElement.Elements<Chart>().FirstOrDefault();
+		Chart chart = chartPart.RootElement.Elements<Chart>().FirstOrDefault();
 		if (chart.Elements<Title>().FirstOrDefault() != null)
 		{
 			foreach (OpenXmlElement item in chart.Elements<Title>().FirstOrDefault())
@@ -44,13 +44,13 @@ internal class ChartTitleReader
 							modBody.Anchor = bodyProperties.Anchor;
 							break;
 						case "spcFirstLastPara":
-							modBody.SpcFirstLastPara = (string)(OpenXmlSimpleType)bodyProperties.ColumnSpacing;
+							modBody.SpcFirstLastPara = bodyProperties.ColumnSpacing;
 							break;
 						case "vertOverflow":
 							modBody.VertOverflow = bodyProperties.VerticalOverflow;
 							break;
 						case "anchorCtr":
-							modBody.AnchorCtr = (string)(OpenXmlSimpleType)bodyProperties.AnchorCenter;
+							modBody.AnchorCtr = bodyProperties.AnchorCenter;
 							break;
 						}
 					}
@@ -62,7 +62,7 @@ internal class ChartTitleReader
 
 	internal static ModRunProp ReadTitleRunProperties(ModRunProp modRunProp, ChartPart chartPart)
 	{
-		Chart chart = ((OpenXmlPart)chartPart).RootElement.Elements<Chart>().FirstOrDefault();
+		Chart chart = chartPart.RootElement.Elements<Chart>().FirstOrDefault();
 		if (chart.Elements<Title>().FirstOrDefault() != null)
 		{
 			foreach (OpenXmlElement item in chart.Elements<Title>().FirstOrDefault())
@@ -73,25 +73,25 @@ internal class ChartTitleReader
 				}
 				foreach (OpenXmlElement item2 in item)
 				{
-					if (!(item2.LocalName == "rich"))
+					if (item2.LocalName != "rich")
 					{
 						continue;
 					}
 					foreach (OpenXmlElement item3 in item2)
 					{
-						if (!(item3.LocalName == "p"))
+						if (item3.LocalName != "p")
 						{
 							continue;
 						}
 						foreach (OpenXmlElement item4 in item3)
 						{
-							if (!(item4.LocalName == "pPr"))
+							if (item4.LocalName != "pPr")
 							{
 								continue;
 							}
 							foreach (OpenXmlElement item5 in item4)
 							{
-								if (!(item5.LocalName == "defRPr"))
+								if (item5.LocalName != "defRPr")
 								{
 									continue;
 								}

@@ -26,11 +26,11 @@ namespace Cylerel.Excel.Plus
                 var to = twoCellAnchor.ToMarker;
 
 
-                double colIdFrom = Func.TransStr2Dou(((D.Spreadsheet.MarkerType)from).ColumnId?.InnerText);
+                double colIdFrom = Func.TransStr2Dou(from.ColumnId?.InnerText);
 
                 double colOffsFrom = Func.TransStr2Dou(from.ColumnOffset.InnerText);
-                double colIdTo = Func.TransStr2Dou(((D.Spreadsheet.MarkerType)to).ColumnId.InnerText);
-                double colOffsTo = Func.TransStr2Dou(((D.Spreadsheet.MarkerType)to).ColumnOffset.InnerText);
+                double colIdTo = Func.TransStr2Dou(to.ColumnId.InnerText);
+                double colOffsTo = Func.TransStr2Dou(to.ColumnOffset.InnerText);
                 double rowIdFrom = Func.TransStr2Dou(from.RowId.InnerText);
                 double rowOffsFrom = Func.TransStr2Dou(from.RowOffset.InnerText);
                 double rowIdTo = Func.TransStr2Dou(to.RowId.InnerText);

@@ -1100,10 +1100,10 @@ namespace Cylerel.Excel.Plus
                         DocumentFormat.OpenXml.Drawing.Tint t = ele as DocumentFormat.OpenXml.Drawing.Tint;
                         if (t.Val != null)
                         {
-                            float fT = (float)(t.Val.Value / 100000.0f);
+                            float fT = t.Val.Value / 100000.0f;
                             if (0 >= fT || fT > 1.0)
                             {
-                                return System.Drawing.Color.FromArgb((int)clr.A, System.Drawing.Color.White);
+                                return System.Drawing.Color.FromArgb(clr.A, System.Drawing.Color.White);
                             }
                             if (fT == 1)
                             {
@@ -1123,10 +1123,10 @@ namespace Cylerel.Excel.Plus
                         DocumentFormat.OpenXml.Drawing.Shade s = ele as DocumentFormat.OpenXml.Drawing.Shade;
                         if (s.Val != null)
                         {
-                            float fS = (float)(s.Val.Value / 100000.0f);
+                            float fS = s.Val.Value / 100000.0f;
                             if (0 >= fS || fS > 1.0)
                             {
-                                return System.Drawing.Color.FromArgb((int)clr.A, System.Drawing.Color.Black);
+                                return System.Drawing.Color.FromArgb(clr.A, System.Drawing.Color.Black);
                             }
                             if (fS == 1)
                             {

@@ -24,7 +24,7 @@ namespace Cylerel.Excel.Plus.xChart
                     foreach (OpenXmlElement element2 in element.ChildElements)
                     {
                         string localName = element2.LocalName;
-                        if (!(localName == "idx"))
+                        if (localName != "idx")
                         {
                             if (localName != "spPr")
                             {
@@ -117,7 +117,7 @@ namespace Cylerel.Excel.Plus.xChart
                     foreach (OpenXmlElement element2 in element.ChildElements)
                     {
                         string localName = element2.LocalName;
-                        if (!(localName == "idx"))
+                        if (localName != "idx")
                         {
                             if (localName != "spPr")
                             {
@@ -155,7 +155,7 @@ namespace Cylerel.Excel.Plus.xChart
                             foreach (OpenXmlElement element4 in element2.ChildElements)
                             {
                                 string spPrName = element4.LocalName;
-                                if (!(spPrName == "ln"))
+                                if (spPrName != "ln")
                                 {
                                     if (spPrName == "solidFill")
                                     {

@@ -57,7 +57,7 @@ namespace Cylerel.Excel.Plus.xChart
             foreach (OpenXmlElement chartTypeElement in plotArea.ChildElements)
             {
                 string localName = chartTypeElement.LocalName;
-                if (!(localName == "barChart"))
+                if (localName != "barChart")
                 {
                     if (localName == "pieChart")
                     {

@@ -323,7 +323,7 @@ namespace Cylerel.Excel.Plus.xChart
                                 while (enumerator2.MoveNext())
                                 {
                                     DocumentFormat.OpenXml.OpenXmlElement current = enumerator2.Current;
-                                    if (!(current.LocalName == "pPr"))
+                                    if (current.LocalName != "pPr")
                                     {
                                         continue;
                                     }

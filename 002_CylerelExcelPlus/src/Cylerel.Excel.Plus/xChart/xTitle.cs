@@ -197,8 +197,8 @@ namespace Cylerel.Excel.Plus.xChart
                                         {
                                             while (enumerator4.MoveNext())
                                             {
-                                                DocumentFormat.OpenXml.OpenXmlElement current8_ = enumerator4.Current;
-                                                string propName = current8_.LocalName;
+                                                DocumentFormat.OpenXml.OpenXmlElement prop = enumerator4.Current;
+                                                string propName = prop.LocalName;
                                                 string value;
                                                 string str;
                                                 if (propName != null)
@@ -206,7 +206,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                     if (propName == "solidFill")
                                                     {
                                                         xColorFromDraw xColorFromDraw2 = new xColorFromDraw();
-                                                        xColorFromDraw2.SetColor(current8_, themePart);
+                                                        xColorFromDraw2.SetColor(prop, themePart);
                                                         drawColor = xColorFromDraw2.DrawColor;
                                                         modRunProp2.SolidFil = drawColor;
                                                         continue;
@@ -214,7 +214,7 @@ namespace Cylerel.Excel.Plus.xChart
 
                                                     if (propName == "latin")
                                                     {
-                                                        value = current8_.GetAttribute("typeface", "").Value;
+                                                        value = prop.GetAttribute("typeface", "").Value;
                                                         str = ChartTextHelper.ResolveFontName(ChartTextHelper.ReadThemeFonts(themePart), value);
                                                         modRunProp2.Latin = str;
                                                         continue;
@@ -222,7 +222,7 @@ namespace Cylerel.Excel.Plus.xChart
 
                                                     if (propName == "ea")
                                                     {
-                                                        value = current8_.GetAttribute("typeface", "").Value;
+                                                        value = prop.GetAttribute("typeface", "").Value;
                                                         str = ChartTextHelper.ResolveFontName(ChartTextHelper.ReadThemeFonts(themePart), value);
                                                         modRunProp2.EastAsianFont = str;
                                                     }
@@ -233,8 +233,8 @@ namespace Cylerel.Excel.Plus.xChart
                                         {
                                             while (enumerator4.MoveNext())
                                             {
-                                                DocumentFormat.OpenXml.OpenXmlAttribute current8_ = enumerator4.Current;
-                                                string propName = current8_.LocalName;
+                                                DocumentFormat.OpenXml.OpenXmlAttribute attr = enumerator4.Current;
+                                                string propName = attr.LocalName;
                                                 switch (propName)
                                                 {
                                                     case "sz":

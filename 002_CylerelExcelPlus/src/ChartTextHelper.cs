@@ -105,6 +105,7 @@ internal class ChartTextHelper
 	public static List<ModRunProp> ReadRunProperties(OpenXmlElement element, ThemePart themePart)
 	{
 		List<ModRunProp> list = new List<ModRunProp>();
+		ThemeFontNames fontNames = ReadThemeFonts(themePart);
 		if (element != null)
 		{
 			foreach (OpenXmlElement childElement in element.ChildElements)
@@ -183,14 +184,14 @@ internal class ChartTextHelper
 															if (propName == "ea")
 															{
 																EastAsianFont eastAsianFont2 = childElement6 as EastAsianFont;
-																string typeface2 = ResolveFontName(ReadThemeFonts(themePart), eastAsianFont2.Typeface.Value);
+																string typeface2 = ResolveFontName(fontNames, eastAsianFont2.Typeface.Value);
 																modRunProp2.EastAsianFont = typeface2;
 															}
 														}
 														else
 														{
 															LatinFont latinFont2 = childElement6 as LatinFont;
-															string typeface2 = ResolveFontName(ReadThemeFonts(themePart), latinFont2.Typeface.Value);
+															string typeface2 = ResolveFontName(fontNames, latinFont2.Typeface.Value);
 															modRunProp2.Latin = typeface2;
 														}
 													}
@@ -277,14 +278,14 @@ internal class ChartTextHelper
 													if (propName == "ea")
 													{
 														EastAsianFont eastAsianFont = childElement10 as EastAsianFont;
-														string typeface = ResolveFontName(ReadThemeFonts(themePart), eastAsianFont.Typeface.Value);
+														string typeface = ResolveFontName(fontNames, eastAsianFont.Typeface.Value);
 														modRunProp.EastAsianFont = typeface;
 													}
 												}
 												else
 												{
 													LatinFont latinFont = childElement10 as LatinFont;
-													string typeface = ResolveFontName(ReadThemeFonts(themePart), latinFont.Typeface.Value);
+													string typeface = ResolveFontName(fontNames, latinFont.Typeface.Value);
 													modRunProp.Latin = typeface;
 												}
 											}

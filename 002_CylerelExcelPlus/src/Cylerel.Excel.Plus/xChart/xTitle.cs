@@ -55,6 +55,7 @@ namespace Cylerel.Excel.Plus.xChart
         private static List<ExcelStyle.ModRun> ReadRichTextRuns(RichText richText, Bitmap bitmap, float x, float y, Graphics graphics, Brush brush, ThemePart themePart)
         {
             Color drawColor = Color.FromArgb(255, 0, 0, 0);
+            ChartTextHelper.ThemeFontNames fontNames = ChartTextHelper.ReadThemeFonts(themePart);
             List<ExcelStyle.ModRun> result = new List<ExcelStyle.ModRun>();
             ExcelStyle.ModBody modBody = new ExcelStyle.ModBody();
             if (richText.BodyProperties != null)
@@ -157,7 +158,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                     if (localName == "latin")
                                                     {
                                                         value = current6.GetAttribute("typeface", "").Value;
-                                                        str = ChartTextHelper.ResolveFontName(ChartTextHelper.ReadThemeFonts(themePart), value);
+                                                        str = ChartTextHelper.ResolveFontName(fontNames, value);
                                                         modRunProp.Latin = str;
                                                         continue;
                                                     }
@@ -165,7 +166,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                     if (localName == "ea")
                                                     {
                                                         value = current6.GetAttribute("typeface", "").Value;
-                                                        str = ChartTextHelper.ResolveFontName(ChartTextHelper.ReadThemeFonts(themePart), value);
+                                                        str = ChartTextHelper.ResolveFontName(fontNames, value);
                                                         modRunProp.EastAsianFont = str;
                                                     }
                                                 }
@@ -215,7 +216,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                     if (propName == "latin")
                                                     {
                                                         value = prop.GetAttribute("typeface", "").Value;
-                                                        str = ChartTextHelper.ResolveFontName(ChartTextHelper.ReadThemeFonts(themePart), value);
+                                                        str = ChartTextHelper.ResolveFontName(fontNames, value);
                                                         modRunProp2.Latin = str;
                                                         continue;
                                                     }
@@ -223,7 +224,7 @@ namespace Cylerel.Excel.Plus.xChart
                                                     if (propName == "ea")
                                                     {
                                                         value = prop.GetAttribute("typeface", "").Value;
-                                                        str = ChartTextHelper.ResolveFontName(ChartTextHelper.ReadThemeFonts(themePart), value);
+                                                        str = ChartTextHelper.ResolveFontName(fontNames, value);
                                                         modRunProp2.EastAsianFont = str;
                                                     }
                                                 }

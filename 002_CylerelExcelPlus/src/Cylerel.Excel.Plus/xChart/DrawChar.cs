@@ -883,15 +883,7 @@ namespace Cylerel.Excel.Plus.xChart
                                 if (valColor[serIndex].ContainsKey(serLen - j - 1))
                                     colorVal = valColor[serIndex][serLen - j - 1];
                                 else
-                                {
-                                    try
-                                    {
-                                        colorVal = valColor[serIndex][-1];
-                                    }
-                                    catch
-                                    {
-                                    }
-                                }
+                                    colorVal = valColor[serIndex][-1];
                             }
                             var valList2 = tempChange[serIndex]["val"].Values.ToList();
                             double valNow = Convert.ToDouble(valList2[serLen - j - 1]);

@@ -250,7 +250,7 @@ namespace Cylerel.Excel.Plus.ExampleChart
         {
             
             float xShuZhi = ((typeNume-1)*xDistance+(typeNume-2)*classChart)/2;
-            float num = xShuZhi / 2f + posX + margin;
+            float textX = xShuZhi / 2f + posX + margin;
             graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             int catidx = 0;
             foreach (string catText in dicCat.Values)
@@ -261,15 +261,15 @@ namespace Cylerel.Excel.Plus.ExampleChart
                 {
                     if (typeNume-1==1)
                     {
-                        num += spacing - xShuZhi / 2f;
+                        textX += spacing - xShuZhi / 2f;
                     }
                     else
                     {
-                        num += xShuZhi + spacing + xShuZhi / 2;
+                        textX += xShuZhi + spacing + xShuZhi / 2;
                     }
                 }
                 
-                graphics.DrawString(catText, DrawfontNum, brush, new System.Drawing.RectangleF(num, posY + 6f, sizeF.Width, runProp.Size + 40), format);
+                graphics.DrawString(catText, DrawfontNum, brush, new System.Drawing.RectangleF(textX, posY + 6f, sizeF.Width, runProp.Size + 40), format);
                 catidx++;
 
             }

@@ -90,31 +90,31 @@ namespace Cylerel.Excel.Plus.xChart
                     }
                 }
             }
-            foreach (DocumentFormat.OpenXml.OpenXmlElement current2 in richText.ChildElements)
+            foreach (DocumentFormat.OpenXml.OpenXmlElement paraElement in richText.ChildElements)
             {
-                if (current2.LocalName == "p")
+                if (paraElement.LocalName == "p")
                 {
                     string allText = "";
-                    DocumentFormat.OpenXml.Drawing.Paragraph paragraph = current2 as DocumentFormat.OpenXml.Drawing.Paragraph;
+                    DocumentFormat.OpenXml.Drawing.Paragraph paragraph = paraElement as DocumentFormat.OpenXml.Drawing.Paragraph;
                     ExcelStyle.ModRunProp modRunProp = null;
                     if (paragraph.ParagraphProperties != null)
                     {
-                        foreach (DocumentFormat.OpenXml.OpenXmlElement current3 in paragraph.ChildElements)
+                        foreach (DocumentFormat.OpenXml.OpenXmlElement paraChild in paragraph.ChildElements)
                         {
-                            if (current3.LocalName == "pPr")
+                            if (paraChild.LocalName == "pPr")
                             {
-                                foreach (DocumentFormat.OpenXml.OpenXmlElement current4 in current3.ChildElements)
+                                foreach (DocumentFormat.OpenXml.OpenXmlElement pPrChild in paraChild.ChildElements)
                                 {
-                                    if (current4.LocalName == "defRPr")
+                                    if (pPrChild.LocalName == "defRPr")
                                     {
                                         modRunProp = new ExcelStyle.ModRunProp();
-                                        DocumentFormat.OpenXml.Drawing.DefaultRunProperties defRP = current4 as DocumentFormat.OpenXml.Drawing.DefaultRunProperties;
-                                        using (IEnumerator<DocumentFormat.OpenXml.OpenXmlAttribute> enumerator3 = current4.GetAttributes().GetEnumerator())
+                                        DocumentFormat.OpenXml.Drawing.DefaultRunProperties defRP = pPrChild as DocumentFormat.OpenXml.Drawing.DefaultRunProperties;
+                                        using (IEnumerator<DocumentFormat.OpenXml.OpenXmlAttribute> enumerator3 = pPrChild.GetAttributes().GetEnumerator())
                                         {
                                             while (enumerator3.MoveNext())
                                             {
-                                                DocumentFormat.OpenXml.OpenXmlAttribute current5 = enumerator3.Current;
-                                                string localName = current5.LocalName;
+                                                DocumentFormat.OpenXml.OpenXmlAttribute attr = enumerator3.Current;
+                                                string localName = attr.LocalName;
                                                 switch (localName)
                                                 {
                                                     case "sz":
@@ -135,19 +135,19 @@ namespace Cylerel.Excel.Plus.xChart
                                                 }
                                             }
                                         }
-                                        using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator3 = current4.ChildElements.GetEnumerator())
+                                        using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator3 = pPrChild.ChildElements.GetEnumerator())
                                         {
                                             while (enumerator3.MoveNext())
                                             {
-                                                DocumentFormat.OpenXml.OpenXmlElement current6 = enumerator3.Current;
-                                                string localName = current6.LocalName;
+                                                DocumentFormat.OpenXml.OpenXmlElement prop = enumerator3.Current;
+                                                string localName = prop.LocalName;
                                                 string value;
                                                 string str;
                                                 if (localName != null)
                                                 {
                                                     if (localName == "solidFill")
                                                     {
-                                                        DocumentFormat.OpenXml.Drawing.SolidFill solidFill = current6 as DocumentFormat.OpenXml.Drawing.SolidFill;
+                                                        DocumentFormat.OpenXml.Drawing.SolidFill solidFill = prop as DocumentFormat.OpenXml.Drawing.SolidFill;
                                                         xColorFromDraw xColorFromDraw = new xColorFromDraw();
                                                         xColorFromDraw.SetColor(solidFill, themePart);
                                                         drawColor = xColorFromDraw.DrawColor;
@@ -157,7 +157,7 @@ namespace Cylerel.Excel.Plus.xChart
 
                                                     if (localName == "latin")
                                                     {
-                                                        value = current6.GetAttribute("typeface", "").Value;
+                                                        value = prop.GetAttribute("typeface", "").Value;
                                                         str = ChartTextHelper.ResolveFontName(fontNames, value);
                                                         modRunProp.Latin = str;
                                                         continue;
@@ -165,7 +165,7 @@ namespace Cylerel.Excel.Plus.xChart
 
                                                     if (localName == "ea")
                                                     {
-                                                        value = current6.GetAttribute("typeface", "").Value;
+                                                        value = prop.GetAttribute("typeface", "").Value;
                                                         str = ChartTextHelper.ResolveFontName(fontNames, value);
                                                         modRunProp.EastAsianFont = str;
                                                     }
@@ -181,20 +181,20 @@ namespace Cylerel.Excel.Plus.xChart
                     {
                         modRunProp = new ExcelStyle.ModRunProp();
                     }
-                    foreach (DocumentFormat.OpenXml.OpenXmlElement current7 in paragraph.ChildElements)
+                    foreach (DocumentFormat.OpenXml.OpenXmlElement paraChild in paragraph.ChildElements)
                     {
-                        if (current7.LocalName == "r")
+                        if (paraChild.LocalName == "r")
                         {
                             ExcelStyle.ModRunProp modRunProp2 = modRunProp.GetCopy();
-                            foreach (DocumentFormat.OpenXml.OpenXmlElement current8 in current7.ChildElements)
+                            foreach (DocumentFormat.OpenXml.OpenXmlElement runChild in paraChild.ChildElements)
                             {
-                                string localName = current8.LocalName;
+                                string localName = runChild.LocalName;
                                 if (localName != null)
                                 {
                                     if (localName == "rPr")
                                     {
-                                        DocumentFormat.OpenXml.Drawing.RunProperties runProperties = current8 as DocumentFormat.OpenXml.Drawing.RunProperties;
-                                        using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator4 = current8.GetEnumerator())
+                                        DocumentFormat.OpenXml.Drawing.RunProperties runProperties = runChild as DocumentFormat.OpenXml.Drawing.RunProperties;
+                                        using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator4 = runChild.GetEnumerator())
                                         {
                                             while (enumerator4.MoveNext())
                                             {
@@ -259,7 +259,7 @@ namespace Cylerel.Excel.Plus.xChart
                                     }
                                     else if (localName == "t")
                                     {
-                                        allText = current8.InnerText;
+                                        allText = runChild.InnerText;
                                         ExcelStyle.ModRun modRun = new ExcelStyle.ModRun();
                                         modRun.ModRunProps = modRunProp2;
                                         modRun.AllText = allText;
@@ -312,10 +312,10 @@ namespace Cylerel.Excel.Plus.xChart
             {
                 while (enumerator.MoveNext())
                 {
-                    DocumentFormat.OpenXml.OpenXmlElement current2 = enumerator.Current;
-                    if (current2.LocalName == "p")
+                    DocumentFormat.OpenXml.OpenXmlElement paraElement = enumerator.Current;
+                    if (paraElement.LocalName == "p")
                     {
-                        DocumentFormat.OpenXml.Drawing.Paragraph paragraph = current2 as DocumentFormat.OpenXml.Drawing.Paragraph;
+                        DocumentFormat.OpenXml.Drawing.Paragraph paragraph = paraElement as DocumentFormat.OpenXml.Drawing.Paragraph;
                         ExcelStyle.ModRunProp modRunProp = null;
                         if (paragraph.ParagraphProperties != null)
                         {
@@ -323,26 +323,26 @@ namespace Cylerel.Excel.Plus.xChart
                             {
                                 while (enumerator2.MoveNext())
                                 {
-                                    DocumentFormat.OpenXml.OpenXmlElement current = enumerator2.Current;
-                                    if (current.LocalName != "pPr")
+                                    DocumentFormat.OpenXml.OpenXmlElement paraChild = enumerator2.Current;
+                                    if (paraChild.LocalName != "pPr")
                                     {
                                         continue;
                                     }
-                                    using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator3 = current.ChildElements.GetEnumerator())
+                                    using (IEnumerator<DocumentFormat.OpenXml.OpenXmlElement> enumerator3 = paraChild.ChildElements.GetEnumerator())
                                     {
                                         while (enumerator3.MoveNext())
                                         {
-                                            DocumentFormat.OpenXml.OpenXmlElement current3 = enumerator3.Current;
-                                            if (current3.LocalName == "defRPr")
+                                            DocumentFormat.OpenXml.OpenXmlElement pPrChild = enumerator3.Current;
+                                            if (pPrChild.LocalName == "defRPr")
                                             {
                                                 modRunProp = new ExcelStyle.ModRunProp();
-                                                DocumentFormat.OpenXml.Drawing.DefaultRunProperties defaultRunProperties = current3 as DocumentFormat.OpenXml.Drawing.DefaultRunProperties;
-                                                using (IEnumerator<DocumentFormat.OpenXml.OpenXmlAttribute> enumerator5 = current3.GetAttributes().GetEnumerator())
+                                                DocumentFormat.OpenXml.Drawing.DefaultRunProperties defaultRunProperties = pPrChild as DocumentFormat.OpenXml.Drawing.DefaultRunProperties;
+                                                using (IEnumerator<DocumentFormat.OpenXml.OpenXmlAttribute> enumerator5 = pPrChild.GetAttributes().GetEnumerator())
                                                 {
                                                     while (enumerator5.MoveNext())
                                                     {
-                                                        DocumentFormat.OpenXml.OpenXmlAttribute current4 = enumerator5.Current;
-                                                        string localName = current4.LocalName;
+                                                        DocumentFormat.OpenXml.OpenXmlAttribute attr = enumerator5.Current;
+                                                        string localName = attr.LocalName;
                                                         switch (localName)
                                                         {
                                                             case "sz":
@@ -381,7 +381,7 @@ namespace Cylerel.Excel.Plus.xChart
             graphics.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
             graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
             float max = listModRun.Max(m => m.ModRunProps.Size);
-            float num = 0f;
+            float runX = 0f;
             foreach (ExcelStyle.ModRun current in listModRun)
             {
                 string text = current.AllText;
@@ -419,9 +419,9 @@ namespace Cylerel.Excel.Plus.xChart
                 float height = sizeF.Height - font.GetHeight();
                 using (SolidBrush solidBrush = new SolidBrush(current.ModRunProps.SolidFil))
                 {
-                    RectangleF rect = new RectangleF(x + num, y + height * 2f, sizeF.Width, max + 20f);
+                    RectangleF rect = new RectangleF(x + runX, y + height * 2f, sizeF.Width, max + 20f);
                     graphics.DrawString((text == "" || text == null) ? "图表标题" : text, font, solidBrush, rect, stringFormat);
-                    num += sizeF.Width - 5f;
+                    runX += sizeF.Width - 5f;
                 }
             }
         }

@@ -56,13 +56,14 @@ public class WordTests
                 Docs.Para("Dear {", "{name}}", " ok"),
                 Docs.Para("{{name}} and {{city}}"),
                 Docs.Para("x {{zzz}} y {{name}}"),
+                Docs.Para("a{b {{name}}"),
                 Docs.Para("{{", "name", "}} and {{", "city", "}}")
             },
             header => new W.Paragraph[0], Docs.Para(""));
 
         Assert.Equal("ok", WordRep.DocRead(path, Rules));
 
-        Assert.Equal(new[] { "Dear Alice ok", "Dear Alice ok", "Dear Alice ok", "Alice and Paris", "x {{zzz}} y Alice", "Alice and Paris", "" }, Texts(path));
+        Assert.Equal(new[] { "Dear Alice ok", "Dear Alice ok", "Dear Alice ok", "Alice and Paris", "x {{zzz}} y Alice", "a{b Alice", "Alice and Paris", "" }, Texts(path));
     }
 
     [Fact]
@@ -101,7 +102,14 @@ public class WordTests
         string path = Path.GetTempFileName() + ".docx";
         byte[] oldPng = Docs.Png(Color.Red), newPng = Docs.Png(Color.Blue);
         Docs.Word(path,
-            main => new[] { Docs.Picture(main, oldPng, 1, "Picture 1", title: "logo"), Docs.Picture(main, oldPng, 2, "Picture 2", descr: "other") },
+            main =>
+            {
+                // a picture whose blip has no r:embed, and a hyperlink that holds the id the new image would take
+                var unlinked = Docs.Picture(main, oldPng, 4, "Picture 4", descr: "logo");
+                unlinked.Descendants<Blip>().Single().Embed = null;
+                main.AddHyperlinkRelationship(new System.Uri("http://example/"), true, "rId16");
+                return new[] { Docs.Picture(main, oldPng, 1, "Picture 1", title: "logo"), Docs.Picture(main, oldPng, 2, "Picture 2", descr: "other"), unlinked };
+            },
             header => new[] { Docs.Picture(header, oldPng, 3, "logo") },
             Docs.Para(""));
         string rules = @"{""Text"":{""StartSymbol"":""{{"",""EndSymbol"":""}}"",""Replace"":{}},
@@ -121,6 +129,7 @@ public class WordTests
             var bodyBlips = main.Document.Descendants<Blip>().ToList();
             Assert.Equal(newPng, Image(main, bodyBlips[0]));
             Assert.Equal(oldPng, Image(main, bodyBlips[1]));
+            Assert.Equal(newPng, Image(main, bodyBlips[2]));
             Assert.Equal(newPng, Image(header, header.Header.Descendants<Blip>().Single()));
         }
     }

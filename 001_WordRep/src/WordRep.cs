@@ -305,7 +305,7 @@ namespace Cylerel.Office.Extention.WordReplace
             {
                 return -1;
             }
-            if (run.InnerText.Contains(firstChar) == false)
+            if (run.InnerText.IndexOf(firstChar, startIndex) < 0)
             {
                 return -1;
             }
@@ -317,7 +317,7 @@ namespace Cylerel.Office.Extention.WordReplace
                 {
                     return a;
                 }
-                else { return -1; }
+                else { return ExISContain(run, firstChar, secondChar, a + 1); }
             }
             var b = NextSibling(run);
             if (b == null)
@@ -530,8 +530,7 @@ namespace Cylerel.Office.Extention.WordReplace
                 try
                 {
                     var oldrid = selModel?.BlipFill?.Blip?.Embed;
-                    var ab = new OpenXmlAttribute();
-                    ab.Value = "embed=" + rId;
+                    var ab = new OpenXmlAttribute("r:embed", "http://schemas.openxmlformats.org/officeDocument/2006/relationships", rId);
                     if (oldrid == null)
                     {
                         selModel?.BlipFill?.Blip.SetAttribute(ab);
@@ -674,6 +673,12 @@ namespace Cylerel.Office.Extention.WordReplace
 
 
                 part = mainDocumentPart.OpenXmlPackage.Package.GetPart(new Uri("/word/" + path, UriKind.Relative));
+                //跳过部件中已有的关系id（如超链接）
+                while (part.RelationshipExists(rId))
+                {
+                    rid += 1;
+                    rId = "rId" + rid;
+                }
 
                 if (GetImg(allDrawing, image) != null)
                 {
@@ -727,8 +732,7 @@ namespace Cylerel.Office.Extention.WordReplace
                             foreach (Picture selModel in allPictures)
                             {
                                 var oldrid = selModel?.BlipFill?.Blip?.Embed;
-                                var ab = new OpenXmlAttribute();
-                                ab.Value = "embed=" + changRid[image];
+                                var ab = new OpenXmlAttribute("r:embed", "http://schemas.openxmlformats.org/officeDocument/2006/relationships", changRid[image]);
                                 if (oldrid == null)
                                 {
                                     selModel?.BlipFill?.Blip.SetAttribute(ab);

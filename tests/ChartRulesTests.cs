@@ -114,11 +114,21 @@ public class ChartRulesTests
     }
 
     [Fact]
+    public void GetMaxWidthMeasuresTheWidestCategory()
+    {
+        using (var bitmap = new Bitmap(10, 10))
+        using (var g = Graphics.FromImage(bitmap))
+            Assert.Equal(DrawChar.GetMaxWidth("Second quarter", g), DrawChar.GetMaxWidth("", g, "maxSize", new System.Collections.Generic.List<object> { "Q1", "Second quarter", "Q3" }));
+    }
+
+    [Fact]
     public void AxAttrReadsWhetherTheValueAxisIsDeleted()
     {
-        C.BarChart Plot(string delete) => new C.PlotArea($@"<c:plotArea {Ns}><c:barChart/><c:catAx><c:delete val=""1""/></c:catAx><c:valAx><c:delete val=""{delete}""/></c:valAx></c:plotArea>").GetFirstChild<C.BarChart>();
+        C.BarChart Plot(string delete) => new C.PlotArea($@"<c:plotArea {Ns}><c:barChart/><c:catAx><c:delete val=""1""/></c:catAx><c:valAx><c:delete{delete}/></c:valAx></c:plotArea>").GetFirstChild<C.BarChart>();
 
-        Assert.True(Mods.AxAttr(Plot("1")).Delete);
-        Assert.False(Mods.AxAttr(Plot("0")).Delete);
+        Assert.True(Mods.AxAttr(Plot(@" val=""1""")).Delete);
+        Assert.False(Mods.AxAttr(Plot(@" val=""0""")).Delete);
+        // val defaults to true
+        Assert.True(Mods.AxAttr(Plot("")).Delete);
     }
 }

@@ -49,7 +49,7 @@ namespace Cylerel.Excel.Plus.ExampleChart
                             {
                                 styleFont = styleFont & ~FontStyle.Italic;
                             }
-                            if ("noStrike".Equals(style.Strike))
+                            if ("noStrike".Equals(style.Strike) || style.Strike == null)
                             {
                                 styleFont = styleFont & ~FontStyle.Strikeout;
                             }
@@ -115,6 +115,7 @@ namespace Cylerel.Excel.Plus.ExampleChart
                             {
                                 DrawRowImg(styleFont,catformat, pX, pY, graphics, brush, dicCat, JianJu, style, fontWidth, Catfont);
                             }
+                            Catfont.Dispose();
 
                         }
                     }
@@ -225,7 +226,8 @@ namespace Cylerel.Excel.Plus.ExampleChart
                 }
             }
 
-            return null;
+            //无defRPr时按默认9磅
+            return new ModRunProp { Size = 11.16f };
         }
 
         /// <summary>
@@ -271,6 +273,7 @@ namespace Cylerel.Excel.Plus.ExampleChart
                 
                 graphics.DrawString(catText, DrawfontNum, brush, new System.Drawing.RectangleF(textX, posY + 6f, sizeF.Width, runProp.Size + 40), format);
                 catidx++;
+                DrawfontNum.Dispose();
 
             }
         }
@@ -363,13 +366,16 @@ namespace Cylerel.Excel.Plus.ExampleChart
                     float markerSize = key.Height * 0.5f;
                     float textWidth = textSize.Width;
                     int entryWidth = (int)markerSize + (int)textWidth;
-                    using (SolidBrush textBrush = new SolidBrush(modRun.ColorStr))
+                    using (SolidBrush textBrush = new SolidBrush(modRun.ColorStr), markerBrush = new SolidBrush(type == "pieChart" ? dictColors : keyValuePairsSer.Values.FirstOrDefault()))
                     {
-                        graphics.FillRectangle(new SolidBrush(type == "pieChart" ? dictColors : keyValuePairsSer.Values.FirstOrDefault()), new System.Drawing.Rectangle((int)(legendDefault.PosX + 0.06f * legendDefault.Width) + xText, (int)(legendDefault.PosY + legendDefault.Height / 2f) - (int)(key.Height * 0.5f / 2f), (int)(key.Height * 0.5f), (int)(key.Height * 0.5f)));
+                        graphics.FillRectangle(markerBrush, new System.Drawing.Rectangle((int)(legendDefault.PosX + 0.06f * legendDefault.Width) + xText, (int)(legendDefault.PosY + legendDefault.Height / 2f) - (int)(key.Height * 0.5f / 2f), (int)(key.Height * 0.5f), (int)(key.Height * 0.5f)));
                         xText = xText + entryWidth + 6;
                         graphics.DrawString(text, Seriefont, textBrush, new RectangleF(legendDefault.PosX + 0.06f * legendDefault.Width + 10 + xtext, legendDefault.PosY, legendDefault.Width, legendDefault.Height), stringFormat0);
                         xtext = xText;
                     }
+                    Seriefont.Dispose();
+                    typefont.Dispose();
+                    stringFormat0.Dispose();
 
                     serIdx++;
                 }
@@ -411,6 +417,7 @@ namespace Cylerel.Excel.Plus.ExampleChart
                 SizeF sizeF = graphics.MeasureString(catText, font, 0, strFormat);           
                 graphics.DrawString(catText, font, brush, new System.Drawing.RectangleF(pX-sizeF.Width-5, pY+minX*(catidx+0.5f)-sizeF.Height/2, sizeF.Width, moRu.Size + 40), strFormat);
                 catidx++;
+                font.Dispose();
             }
         }
 
@@ -474,6 +481,7 @@ namespace Cylerel.Excel.Plus.ExampleChart
 
 
                 catidx++;
+                font.Dispose();
             }
         }
     }

@@ -54,6 +54,9 @@ namespace Cylerel.Excel.Plus.xChart
             System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(byte.MaxValue, 212, 212, 212), 1f);
             System.Drawing.Brush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
             System.Drawing.Color colorVal = System.Drawing.Color.FromArgb(byte.MaxValue, 68, 114, 196);
+            using (graphics)
+            using (pen)
+            using (brush)
             foreach (OpenXmlElement chartTypeElement in plotArea.ChildElements)
             {
                 string localName = chartTypeElement.LocalName;
@@ -96,6 +99,7 @@ namespace Cylerel.Excel.Plus.xChart
                     return bitmap;
                 }
             }
+            bitmap.Dispose();
             return null;
         }
         /// <summary>
@@ -415,6 +419,7 @@ namespace Cylerel.Excel.Plus.xChart
                 case "everySize":
                     System.Drawing.Font font2 = new System.Drawing.Font("宋体", 9f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
                     var size = graphics.MeasureString(tems, font2, 0, new System.Drawing.StringFormat());
+                    font2.Dispose();
                     return size.Width;
                 case "maxSize":
                     float MaxWidth = 0;
@@ -423,7 +428,8 @@ namespace Cylerel.Excel.Plus.xChart
                         var msg = item.ToString();
                         System.Drawing.Font font = new System.Drawing.Font("宋体", 9f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
                         var size2 = graphics.MeasureString(item.ToString(), font, 0, new System.Drawing.StringFormat());
-                        return size2.Width;
+                        font.Dispose();
+                        MaxWidth = Math.Max(MaxWidth, size2.Width);
                     }
                     return MaxWidth;
                 default:
@@ -470,6 +476,8 @@ namespace Cylerel.Excel.Plus.xChart
             var dicAllData = ele1;
             //取颜色
             var valColor = ColorChart.ColorRender(ploatChile.ChildElements, themePart);
+            //刻度和数据标签的字体
+            var labelFont = new System.Drawing.Font("宋体", 9f);
             if (innerText == "col")
             {
                 float scaleTxt = 0f;
@@ -495,7 +503,7 @@ namespace Cylerel.Excel.Plus.xChart
                                     x + width,
                                     y + height - scaleTxt * i);
                         var yVal = (float)(CommMethod.GetStep(maxPoint) * i);
-                        graphics.DrawString(yVal.ToString(), new System.Drawing.Font("宋体", 9f), brush, new System.Drawing.PointF(x - 20, y + height - scaleTxt * i - 10));
+                        graphics.DrawString(yVal.ToString(), labelFont, brush, new System.Drawing.PointF(x - 20, y + height - scaleTxt * i - 10));
                     }
                     //确定柱体
                     var colWidth = width * (0.66f / (1.66f * valList.Count()));
@@ -510,13 +518,13 @@ namespace Cylerel.Excel.Plus.xChart
                         foreach (var val in valInfo.ValueList)
                         {
                             var val2 = Convert.ToDouble(val) * height / maxPoint;
-                            int colorIndex = 0;
+                            int colorIndex = colNum;
                             if (valColor.ContainsKey(indy))
                             {
                                 Dictionary<int, System.Drawing.Color> dicColor = new Dictionary<int, System.Drawing.Color>();
-                                if (dicColor.ContainsKey(indy))
+                                if (valColor.ContainsKey(indy))
                                 {
-                                    dicColor = valColor[1];
+                                    dicColor = valColor[indy];
                                 }
                                 if (dicColor.ContainsKey(colorIndex))
                                     colorVal = valColor[indy][colorIndex];
@@ -535,20 +543,20 @@ namespace Cylerel.Excel.Plus.xChart
                                         {
                                             if (dicDlbls.ContainsKey(colNum) ? dicDlbls[colNum].LableVal == "" || dicDlbls[colNum].LableVal == null : (dicDlbls.ContainsKey(-1) ? !dicDlbls[-1].IsShow : true))
                                             {
-                                                graphics.DrawString(val.ToString(), new System.Drawing.Font("宋体", 9f), brush,
+                                                graphics.DrawString(val.ToString(), labelFont, brush,
                                                        colWidth / 4f + x + overWidth + (float)offsetX,
                                                        (float)val2 / 3f + y + height - (float)val2 - (float)sumValue);
                                             }
                                             else
                                             {
-                                                graphics.DrawString(dicDlbls.ContainsKey(colNum) ? dicDlbls[colNum].LableVal : "", new System.Drawing.Font("宋体", 9f), brush,
+                                                graphics.DrawString(dicDlbls.ContainsKey(colNum) ? dicDlbls[colNum].LableVal : "", labelFont, brush,
                                                    (float)val2 / 3f + x + overWidth + (float)offsetX,
                                                    y + height - (float)val2 - (float)sumValue);
                                             }
                                         }
                                         else
                                         {
-                                            graphics.DrawString(val.ToString(), new System.Drawing.Font("宋体", 9f), brush,
+                                            graphics.DrawString(val.ToString(), labelFont, brush,
                                                    colWidth / 4f + x + overWidth + (float)offsetX,
                                                    (float)val2 / 3f + y + height - (float)val2 - (float)sumValue);
                                         }
@@ -586,7 +594,7 @@ namespace Cylerel.Excel.Plus.xChart
                             (drawHeight - height) / 2 + height - scaleTxt * i);
                         var ScaleTxt = (float)(CommMethod.GetStep(maxPoint) * i);
                         if (!axAttr.Delete)
-                            graphics.DrawString(ScaleTxt.ToString(), new System.Drawing.Font("宋体", 9f), brush, new System.Drawing.PointF(x - 20, (drawHeight - height) / 2 + height - scaleTxt * i - 10));
+                            graphics.DrawString(ScaleTxt.ToString(), labelFont, brush, new System.Drawing.PointF(x - 20, (drawHeight - height) / 2 + height - scaleTxt * i - 10));
                     }
                     //二级Dictionary的值
                     int row = 0;
@@ -641,13 +649,13 @@ namespace Cylerel.Excel.Plus.xChart
 
                                         if (dicDlbls.ContainsKey(j) ? dicDlbls[j].LableVal == "" || dicDlbls[j].LableVal == null : (dicDlbls.ContainsKey(-1) ? dicDlbls[-1].LableVal == "" : true))
                                         {
-                                            graphics.DrawString(valList2[j].ToString(), new System.Drawing.Font("宋体", 9f), brush,
+                                            graphics.DrawString(valList2[j].ToString(), labelFont, brush,
                                                   new System.Drawing.RectangleF(x + OverHeightPer + ColHeightPer * j * col + (col - 1) * SpaceHeight * j + j * ColHeightSum + row * ColHeightPer + row * SpaceHeight,
                                                   SpaceHeight + (drawHeight - height) / 2 + height - (float)val1 - 25, 3 * ColHeightPer, (float)val1));
                                         }
                                         else
                                             graphics.DrawString(dicDlbls.ContainsKey(j) ? dicDlbls[j].LableVal : dicDlbls[-1].LableVal,
-                                                new System.Drawing.Font("宋体", 9f),
+                                                labelFont,
                                                 brush,
                                                  new System.Drawing.RectangleF(x + OverHeightPer + ColHeightPer * j * col + (col - 1) * SpaceHeight * j + j * ColHeightSum + row * ColHeightPer + row * SpaceHeight,
                                                  SpaceHeight + (drawHeight - height) / 2 + height - (float)val1 - 25, 3 * ColHeightPer, (float)val1));
@@ -688,7 +696,7 @@ namespace Cylerel.Excel.Plus.xChart
                             (drawHeight - height) / 2 + height - scaleSpacing * i);
                         var ScaleTxt = (float)(CommMethod.GetStep(maxPoint) * i);
                         graphics.DrawString(ScaleTxt.ToString(),
-                            new System.Drawing.Font("宋体", 9f),
+                            labelFont,
                             brush,
                             new System.Drawing.PointF(
                                 x - 20,
@@ -737,7 +745,7 @@ namespace Cylerel.Excel.Plus.xChart
                                         {
                                             graphics.DrawString(
                                                  valList[j].ToString(),
-                                                 new System.Drawing.Font("宋体", 9f),
+                                                 labelFont,
                                                  brush,
                                                  new System.Drawing.RectangleF(
                                                      x + overWidth + HeightSum * j * numDash + (numDash - 1) * gapWidth * j + j * serWidth + numDescribe * HeightSum + numDescribe * gapWidth,
@@ -747,7 +755,7 @@ namespace Cylerel.Excel.Plus.xChart
                                         }
                                         else
                                             graphics.DrawString(dicDlbls.ContainsKey(j) ? dicDlbls[j].LableVal : dicDlbls[-1].LableVal,
-                                                new System.Drawing.Font("宋体", 9f),
+                                                labelFont,
                                                 brush,
                                                 new System.Drawing.RectangleF(
                                                     x + overWidth + HeightSum * j * numDash + (numDash - 1) * gapWidth * j + j * serWidth + numDescribe * HeightSum + numDescribe * gapWidth,
@@ -787,7 +795,7 @@ namespace Cylerel.Excel.Plus.xChart
                     {
                         graphics.DrawLine(pen, x + spacingScaleTxt * i, y, x + spacingScaleTxt * i, y + height);
                         var ScaleTxt = (float)(CommMethod.GetStep(maxPoint) * i);
-                        graphics.DrawString(ScaleTxt.ToString(), new System.Drawing.Font("宋体", 9f), brush, new System.Drawing.PointF(x - 8 + spacingScaleTxt * i, (drawHeight - height) / 2 + height));
+                        graphics.DrawString(ScaleTxt.ToString(), labelFont, brush, new System.Drawing.PointF(x - 8 + spacingScaleTxt * i, (drawHeight - height) / 2 + height));
                     }
                     //确定柱体
                     var colHeight = height * (0.66f / (1.66f * valList.Count()));
@@ -802,13 +810,13 @@ namespace Cylerel.Excel.Plus.xChart
                         foreach (var val in valInfo.ValueList)
                         {
                             var val2 = Convert.ToDouble(val) * width / maxPoint;
-                            int colorIndex = 0;
+                            int colorIndex = valList.Count - 1 - valList.IndexOf(valInfo);
                             if (valColor.ContainsKey(indy))
                             {
                                 Dictionary<int, System.Drawing.Color> dicColor = new Dictionary<int, System.Drawing.Color>();
-                                if (dicColor.ContainsKey(indy))
+                                if (valColor.ContainsKey(indy))
                                 {
-                                    dicColor = valColor[1];
+                                    dicColor = valColor[indy];
                                 }
                                 if (dicColor.ContainsKey(colorIndex))
                                     colorVal = valColor[indy][colorIndex];
@@ -857,7 +865,7 @@ namespace Cylerel.Excel.Plus.xChart
                         {
                             msg = ".00%";
                         }
-                        graphics.DrawString(ScaleTxt.ToString() + msg, new System.Drawing.Font("宋体", 9f), brush, new System.Drawing.PointF(x - 8 + spacingScaleTxt * i, (drawHeight - height) / 2 + height));
+                        graphics.DrawString(ScaleTxt.ToString() + msg, labelFont, brush, new System.Drawing.PointF(x - 8 + spacingScaleTxt * i, (drawHeight - height) / 2 + height));
                     }
                     int row = 0;
                     int col = tempChange.Values.Count + 1;
@@ -897,10 +905,12 @@ namespace Cylerel.Excel.Plus.xChart
                                 {
                                     var catText = tempChange[serIndex]["cat"].Values.ToList()[serLen - j - 1].ToString();
                                     float textWidth = GetMaxWidth(catText, graphics, "everySize");
+                                    var catFont = new System.Drawing.Font("宋体", 12f);
                                     graphics.DrawString(catText,
-                                         new System.Drawing.Font("宋体", 12f),
+                                         catFont,
                                          brush,
                                          new System.Drawing.PointF(x - 2 * textWidth, barY));
+                                    catFont.Dispose();
                                 }
 
                                 graphics.FillRectangle(brushNew,
@@ -918,12 +928,12 @@ namespace Cylerel.Excel.Plus.xChart
                                             double valVal = Convert.ToDouble(valList2[serLen - j - 1]);
                                             if (valVal < 1)
                                                 valVal = valVal * 100;
-                                            graphics.DrawString(valVal + "%", new System.Drawing.Font("宋体", 9f), brush,
+                                            graphics.DrawString(valVal + "%", labelFont, brush,
                                               new System.Drawing.RectangleF(
                                                   x + (float)_val1, barY, 100f, 100f));
                                         }
                                         else
-                                            graphics.DrawString(dicDlbls.ContainsKey(serLen - j - 1) ? dicDlbls[serLen - j - 1].LableVal : dicDlbls[-1].LableVal, new System.Drawing.Font("宋体", 9f), brush,
+                                            graphics.DrawString(dicDlbls.ContainsKey(serLen - j - 1) ? dicDlbls[serLen - j - 1].LableVal : dicDlbls[-1].LableVal, labelFont, brush,
                                               new System.Drawing.RectangleF(
                                                    x + (float)_val1, barY, 100f, 100f));
                                     }
@@ -938,6 +948,7 @@ namespace Cylerel.Excel.Plus.xChart
                     BottomChart.DrawForexam(valList, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault(), bitmap, graphics, brush, themePart, pen, valColor, "");
                 }
             }
+            labelFont.Dispose();
         }
         /// <summary>
         /// 创建饼图
@@ -1048,6 +1059,8 @@ namespace Cylerel.Excel.Plus.xChart
             int n = 0;
             var dicAllData = tempChange[0];
             var valColor = ColorChart.ColorRender(ploatChile.ChildElements, themePart);
+            //刻度和分类的字体
+            var labelFont = new System.Drawing.Font("宋体", 9f);
 
             pos = new Func.Area.ChartPos(0.056f * drawWidth, 0.11f * drawHeight, 0.95f * drawWidth, 0.75f * drawHeight);
             pos = Model(plotArea, pos, drawWidth, drawHeight);
@@ -1068,7 +1081,7 @@ namespace Cylerel.Excel.Plus.xChart
                    width,
                    0.955f * drawHeight - scaleSpacing * i);
                 graphics.DrawString((stepValue * i).ToString(),
-                    new System.Drawing.Font("宋体", 9f),
+                    labelFont,
                     brush,
                     new System.Drawing.PointF(
                         x - 10,
@@ -1106,11 +1119,12 @@ namespace Cylerel.Excel.Plus.xChart
                 graphics.DrawPath(newPen, tempGP);
                 row++;
                 tempGP.Dispose();
+                newPen.Dispose();
             }
             //绘制Cat
             for (int i = dicAllData["cat"].Values.Count - 1; i >= 0; i--)
             {
-                graphics.DrawString(dicAllData["cat"].Values.ToList()[i].ToString(), new System.Drawing.Font("宋体", 9f),
+                graphics.DrawString(dicAllData["cat"].Values.ToList()[i].ToString(), labelFont,
                     brush, new System.Drawing.PointF(
                    30 + x + spacing * i,
                     drawHeight - 0.046f * height));
@@ -1118,6 +1132,7 @@ namespace Cylerel.Excel.Plus.xChart
             //绘制图例
             var valList4 = GetValue(ploatChile, themePart);
             BottomChart.DrawForexam(valList4, drawWidth, drawHeight, chart.Elements<Legend>().FirstOrDefault(), bitmap, graphics, brush, themePart, pen, valColor, "");
+            labelFont.Dispose();
         }
         /// <summary>
         /// 创建散点图

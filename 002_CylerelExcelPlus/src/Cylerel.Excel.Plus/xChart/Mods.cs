@@ -22,7 +22,7 @@ namespace Cylerel.Excel.Plus.xChart
                             {
                                 case "delete":
                                     DocumentFormat.OpenXml.Drawing.Charts.Delete delete1 = info1 as DocumentFormat.OpenXml.Drawing.Charts.Delete;
-                                    w.Delete = delete1.Val.Value;
+                                    w.Delete = delete1.Val == null || delete1.Val.Value;
                                     break;
                                 case "axPos":
                                     break;

@@ -46,6 +46,7 @@ namespace Cylerel.Excel.Plus.xChart
                                 ExcelStyle.ModRunProp modRunProp = xTitle.ReadDefaultRunProperties(current as DocumentFormat.OpenXml.Drawing.Charts.TextProperties, bitmap, x, y, graphics, brush);
                                 Font font = new Font("宋体", modRunProp.Size);
                                 graphics.DrawString((titleText == "" || titleText == null) ? "图表标题" : titleText, font, brush, new PointF(x, y));
+                                font.Dispose();
                             }
                         }
                     }
@@ -373,7 +374,8 @@ namespace Cylerel.Excel.Plus.xChart
                     }
                 }
             }
-            return null;
+            //无defRPr时按标题默认14磅
+            return new ExcelStyle.ModRunProp { Size = 14f };
         }
         private static void DrawRuns(List<ExcelStyle.ModRun> listModRun, float x, float y, Bitmap bitmap, Graphics graphics, Brush brush)
         {
@@ -396,7 +398,7 @@ namespace Cylerel.Excel.Plus.xChart
                 {
                     fontStyle &= ~FontStyle.Italic;
                 }
-                if ("noStrike".Equals(current.ModRunProps.Strike))
+                if ("noStrike".Equals(current.ModRunProps.Strike) || current.ModRunProps.Strike == null)
                 {
                     fontStyle &= ~FontStyle.Strikeout;
                 }
@@ -423,6 +425,8 @@ namespace Cylerel.Excel.Plus.xChart
                     graphics.DrawString((text == "" || text == null) ? "图表标题" : text, font, solidBrush, rect, stringFormat);
                     runX += sizeF.Width - 5f;
                 }
+                font.Dispose();
+                stringFormat.Dispose();
             }
         }
     }

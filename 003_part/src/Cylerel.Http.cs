@@ -49,6 +49,10 @@ namespace Cylerel.Http
 						File.AppendAllText(logPath, "\r\n提交数据失败：" + ex.Message);
 					}
 				}
+				finally
+				{
+					client.Dispose();
+				}
 			}).Start();
 		}
 	}

@@ -521,12 +521,7 @@ namespace Cylerel.Excel.Plus.xChart
                             int colorIndex = colNum;
                             if (valColor.ContainsKey(indy))
                             {
-                                Dictionary<int, System.Drawing.Color> dicColor = new Dictionary<int, System.Drawing.Color>();
-                                if (valColor.ContainsKey(indy))
-                                {
-                                    dicColor = valColor[indy];
-                                }
-                                if (dicColor.ContainsKey(colorIndex))
+                                if (valColor[indy].ContainsKey(colorIndex))
                                     colorVal = valColor[indy][colorIndex];
                                 else
                                     colorVal = valColor[indy][-1];
@@ -813,12 +808,7 @@ namespace Cylerel.Excel.Plus.xChart
                             int colorIndex = valList.Count - 1 - valList.IndexOf(valInfo);
                             if (valColor.ContainsKey(indy))
                             {
-                                Dictionary<int, System.Drawing.Color> dicColor = new Dictionary<int, System.Drawing.Color>();
-                                if (valColor.ContainsKey(indy))
-                                {
-                                    dicColor = valColor[indy];
-                                }
-                                if (dicColor.ContainsKey(colorIndex))
+                                if (valColor[indy].ContainsKey(colorIndex))
                                     colorVal = valColor[indy][colorIndex];
                                 else
                                     colorVal = valColor[indy][-1];
